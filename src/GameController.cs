@@ -1,0 +1,48 @@
+using UnityEngine;
+
+/// <summary>
+/// Lazy singleton shared by the scene scripts; Player and PlayerScrpit stay null until something
+/// assigns them.
+/// </summary>
+public class GameController
+{
+    private static GameController instance;
+    private GameObject _Player;
+    private Player _PlayerScrpit;
+
+    public static GameController GetInstance()
+    {
+        if (instance == null)
+        {
+            instance = new GameController();
+        }
+
+        return instance;
+    }
+
+    public GameObject Player
+    {
+        get
+        {
+            return _Player;
+        }
+
+        set
+        {
+            _Player = value;
+        }
+    }
+
+    public Player PlayerScrpit
+    {
+        get
+        {
+            return _PlayerScrpit;
+        }
+
+        set
+        {
+            _PlayerScrpit = value;
+        }
+    }
+}
