@@ -161,7 +161,8 @@ public class UIManage
 
     public T Get<T>(string _uiName)
     {
-        return default(T);
+        object panel = GetPanel(_uiName);
+        return panel is T ? (T)panel : default(T);
     }
 
     /// <summary>

@@ -6,7 +6,7 @@ using UnityEngine.EventSystems;
 /// Horizontal swipe pager for the chapter cards; a drag longer than maxDragDis turns the page, and
 /// a shorter one springs back.
 /// </summary>
-public class ScrollControl : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
+public class PageView : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
 {
     public Transform tranMovePanel;
     public float fPageWidth = 300;
@@ -30,6 +30,35 @@ public class ScrollControl : MonoBehaviour, IBeginDragHandler, IDragHandler, IEn
     private float moveBackSpeed = 5f;
     private float minScaleForChapterItem = 0.8f;
     private List<ChapterItem> listTranChapterItem;
+
+    public static PageView instance;
+
+    /// <summary>
+    /// The centred chapter.
+    /// </summary>
+    public int DragLevel
+    {
+        get { return curChapterId; }
+        set { curChapterId = value; }
+    }
+
+    void Awake()
+    {
+        instance = this;
+    }
+
+    /// <summary>
+    /// Pages straight to chapter index, centring its card.
+    /// </summary>
+    public void DragNextLevel(int index)
+    {
+        curChapterId = index;
+        Vector3 pos = tranMovePanel.localPosition;
+        pos.x = -tranMovePanel.GetChild(index).localPosition.x;
+        tranMovePanel.localPosition = pos;
+        SetChapterItemScale(1);
+    }
+
     void Start()
     {
         listTranChapterItem = new List<ChapterItem>();

@@ -1,0 +1,4 @@
+namespace Global
+{
+    public delegate void VoidDelegate();
+}
