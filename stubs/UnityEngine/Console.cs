@@ -138,6 +138,10 @@ namespace UnityStub
             {
                 line.Append(' ').Append(t.position);
             }
+            else if (t.localPosition != Vector3.zero)
+            {
+                line.Append(" @").Append((Vector2)t.localPosition);
+            }
             foreach (Component c in t.gameObject.m_Components)
             {
                 if (c is Text)
@@ -147,6 +151,11 @@ namespace UnityStub
                 else if (c is TextMesh)
                 {
                     line.Append(" \"").Append(((TextMesh)c).text).Append('"');
+                }
+                else if (c is AudioSource)
+                {
+                    AudioSource source = (AudioSource)c;
+                    line.Append(source.isPlaying ? " [playing" : " [stopped").Append(source.mute ? ", muted]" : "]");
                 }
                 else if (c is Image)
                 {
