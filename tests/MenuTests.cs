@@ -130,7 +130,7 @@ public class MenuTests
         Assert.Contains("Text \"当前关卡1-2\"", steps[5]);
 
         output = game.Run("click MainPanel/PageView/MovePanel/Chapter1/BtnLevel", "click MainPanel/levelPanel/btnClose", "screen");
-        Assert.DoesNotContain("levelPanel", output);
+        Assert.DoesNotContain("levelPanel", output.Substring(output.LastIndexOf("> screen")));
     }
 
     [Fact]
