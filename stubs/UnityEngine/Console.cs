@@ -137,6 +137,10 @@ namespace UnityStub
             if (!ui)
             {
                 line.Append(' ').Append(t.position);
+                if (t.localScale != Vector3.one)
+                {
+                    line.Append(" scale ").Append(t.localScale);
+                }
             }
             else if (t.localPosition != Vector3.zero)
             {

@@ -21,12 +21,19 @@ namespace UnityStub
         static bool s_InEndOfFrame;
         static readonly List<GameObject> s_Roots = new List<GameObject>();
         static readonly List<Component> s_Components = new List<Component>();
+        static readonly List<Collider> s_Colliders = new List<Collider>();
+        static readonly List<MonoBehaviour> s_Unstarted = new List<MonoBehaviour>();
         static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
-        static readonly Dictionary<string, MethodInfo> s_Methods = new Dictionary<string, MethodInfo>();
+        static readonly Dictionary<(Type, string), MethodInfo> s_Methods = new Dictionary<(Type, string), MethodInfo>();
 
         internal static List<Component> Components
         {
             get { return s_Components; }
+        }
+
+        internal static List<Collider> Colliders
+        {
+            get { return s_Colliders; }
         }
 
         internal static Component Attach(GameObject go, Type type)
@@ -40,6 +47,10 @@ namespace UnityStub
         internal static void Register(Component c)
         {
             s_Components.Add(c);
+            if (c is Collider)
+            {
+                s_Colliders.Add((Collider)c);
+            }
         }
 
         internal static void AddToScene(GameObject root)
@@ -134,6 +145,7 @@ namespace UnityStub
             if (!mb.m_Awoken)
             {
                 mb.m_Awoken = true;
+                s_Unstarted.Add(mb);
                 Send(mb, "Awake");
             }
             if (mb.m_Enabled && !mb.m_OnEnableSent && mb.gameObject.activeInHierarchy)
@@ -386,7 +398,7 @@ namespace UnityStub
 
         static MethodInfo FindMethod(Type type, string name)
         {
-            string key = type.FullName + ":" + name;
+            (Type, string) key = (type, name);
             MethodInfo m;
             if (!s_Methods.TryGetValue(key, out m))
             {
@@ -435,8 +447,8 @@ namespace UnityStub
             foreach (Component c in s_Components.ToArray())
             {
                 MonoBehaviour mb = c as MonoBehaviour;
-                if (mb != null && !mb.m_Destroyed && mb.m_Enabled && mb.m_Awoken && mb.gameObject.activeInHierarchy
-                    && (mb.m_Started || message.StartsWith("OnApplication")) && FindMethod(mb.GetType(), message) != null)
+                if (mb != null && FindMethod(mb.GetType(), message) != null && !mb.m_Destroyed && mb.m_Enabled && mb.m_Awoken
+                    && (mb.m_Started || message.StartsWith("OnApplication")) && mb.gameObject.activeInHierarchy)
                 {
                     Send(mb, message, args);
                 }
@@ -445,15 +457,15 @@ namespace UnityStub
 
         static void RunStarts()
         {
-            foreach (Component c in s_Components.ToArray())
+            foreach (MonoBehaviour mb in s_Unstarted.ToArray())
             {
-                MonoBehaviour mb = c as MonoBehaviour;
-                if (mb != null && !mb.m_Started && mb.m_Awoken && mb.m_Enabled && !mb.m_Destroyed && mb.gameObject.activeInHierarchy)
+                if (!mb.m_Started && mb.m_Enabled && !mb.m_Destroyed && mb.gameObject.activeInHierarchy)
                 {
                     mb.m_Started = true;
                     Send(mb, "Start");
                 }
             }
+            s_Unstarted.RemoveAll(mb => mb.m_Started || mb.m_Destroyed);
         }
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
@@ -549,6 +561,7 @@ namespace UnityStub
             s_InEndOfFrame = false;
             Input.EndFrame();
             s_Components.RemoveAll(c => c.m_Destroyed);
+            s_Colliders.RemoveAll(c => c.m_Destroyed);
         }
     }
 }

@@ -115,6 +115,7 @@ namespace UnityEngine
         public Vector3 velocity;
         public bool isKinematic;
         public bool useGravity = true;
+        internal Collider m_Floor;
 
         /// <summary>
         /// Moves the body and carries along the non-kinematic bodies its solid colliders then
@@ -149,10 +150,9 @@ namespace UnityEngine
         internal static List<Collider> LiveColliders()
         {
             List<Collider> list = new List<Collider>();
-            foreach (Component c in Engine.Components)
+            foreach (Collider col in Engine.Colliders)
             {
-                Collider col = c as Collider;
-                if (col != null && col.Live)
+                if (col.Live)
                 {
                     list.Add(col);
                 }
@@ -210,6 +210,19 @@ namespace UnityEngine
         {
             float dt = Time.deltaTime;
             List<Collider> live = LiveColliders();
+            int n = live.Count;
+            Rigidbody[] owner = new Rigidbody[n];
+            Vector3[] min = new Vector3[n], max = new Vector3[n];
+            for (int i = 0; i < n; i++)
+            {
+                owner[i] = live[i].attachedRigidbody;
+                live[i].GetBounds(out min[i], out max[i]);
+            }
+            Dictionary<Collider, int> index = new Dictionary<Collider, int>();
+            for (int i = 0; i < n; i++)
+            {
+                index[live[i]] = i;
+            }
             foreach (KeyValuePair<Rigidbody, List<Collider>> pair in SolidByBody(live))
             {
                 Rigidbody body = pair.Key;
@@ -222,9 +235,23 @@ namespace UnityEngine
                     body.velocity.y -= Gravity * dt;
                 }
                 Vector3 move = body.velocity * dt;
-                float floor;
-                float bottom = Bottom(pair.Value);
-                if (move.y < 0 && FloorUnder(body, pair.Value, live, out floor) && bottom + move.y <= floor)
+                List<int> mine = pair.Value.ConvertAll(c => index[c]);
+                float bottom = float.MaxValue, floor = float.MinValue;
+                foreach (int k in mine)
+                {
+                    bottom = Math.Min(bottom, min[k].y);
+                }
+                int last = 0;
+                bool resting = body.m_Floor != null && index.TryGetValue(body.m_Floor, out last) && Under(mine, last, bottom, min, max);
+                for (int j = resting ? last : 0; j < (resting ? last + 1 : n) && move.y < 0; j++)
+                {
+                    if (!live[j].isTrigger && owner[j] != body && max[j].y > floor && Under(mine, j, bottom, min, max))
+                    {
+                        floor = max[j].y;
+                        body.m_Floor = live[j];
+                    }
+                }
+                if (move.y < 0 && bottom + move.y <= floor)
                 {
                     move.y = floor - bottom;
                     body.velocity.y = 0;
@@ -232,22 +259,25 @@ namespace UnityEngine
                 body.transform.position += move;
             }
 
-            int n = live.Count;
-            Rigidbody[] owner = new Rigidbody[n];
-            Vector3[] min = new Vector3[n], max = new Vector3[n];
             for (int i = 0; i < n; i++)
             {
-                owner[i] = live[i].attachedRigidbody;
                 live[i].GetBounds(out min[i], out max[i]);
             }
             HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
+            int[] order = new int[n];
             for (int i = 0; i < n; i++)
             {
-                for (int j = i + 1; j < n; j++)
+                order[i] = i;
+            }
+            Array.Sort(order, (a, b) => min[a].z.CompareTo(min[b].z));
+            for (int oi = 0; oi < n; oi++)
+            {
+                int i = order[oi];
+                for (int oj = oi + 1; oj < n && min[order[oj]].z <= max[i].z; oj++)
                 {
+                    int j = order[oj];
                     if ((owner[i] == null && owner[j] == null) || owner[i] == owner[j]
-                        || min[i].x > max[j].x || min[j].x > max[i].x || min[i].y > max[j].y || min[j].y > max[i].y
-                        || min[i].z > max[j].z || min[j].z > max[i].z)
+                        || min[i].x > max[j].x || min[j].x > max[i].x || min[i].y > max[j].y || min[j].y > max[i].y)
                     {
                         continue;
                     }
@@ -260,6 +290,18 @@ namespace UnityEngine
             }
             s_Touching.Clear();
             s_Touching.UnionWith(now);
+        }
+
+        static bool Under(List<int> mine, int j, float bottom, Vector3[] min, Vector3[] max)
+        {
+            foreach (int k in mine)
+            {
+                if (max[j].y <= bottom + 0.001f && min[k].x < max[j].x && min[j].x < max[k].x && min[k].z < max[j].z && min[j].z < max[k].z)
+                {
+                    return true;
+                }
+            }
+            return false;
         }
 
         static void Contact(Collider a, Collider b)
@@ -286,48 +328,6 @@ namespace UnityEngine
                     Engine.Send(mb, message, arg);
                 }
             }
-        }
-
-        static float Bottom(List<Collider> solid)
-        {
-            float bottom = float.MaxValue;
-            foreach (Collider col in solid)
-            {
-                Vector3 min, max;
-                col.GetBounds(out min, out max);
-                bottom = Math.Min(bottom, min.y);
-            }
-            return bottom;
-        }
-
-        static bool FloorUnder(Rigidbody body, List<Collider> solid, List<Collider> live, out float floor)
-        {
-            floor = float.MinValue;
-            float bottom = Bottom(solid);
-            foreach (Collider col in live)
-            {
-                if (col.isTrigger || col.attachedRigidbody == body)
-                {
-                    continue;
-                }
-                Vector3 min, max;
-                col.GetBounds(out min, out max);
-                if (max.y > bottom + 0.001f || max.y <= floor)
-                {
-                    continue;
-                }
-                foreach (Collider mine in solid)
-                {
-                    Vector3 mmin, mmax;
-                    mine.GetBounds(out mmin, out mmax);
-                    if (mmin.x < max.x && min.x < mmax.x && mmin.z < max.z && min.z < mmax.z)
-                    {
-                        floor = max.y;
-                        break;
-                    }
-                }
-            }
-            return floor > float.MinValue;
         }
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
