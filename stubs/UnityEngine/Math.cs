@@ -30,7 +30,7 @@ namespace UnityEngine
 
         public override string ToString()
         {
-            return string.Format("({0:F1}, {1:F1})", x, y);
+            return string.Format("({0:F1}, {1:F1})", Vector3.Round(x), Vector3.Round(y));
         }
     }
 
@@ -107,7 +107,15 @@ namespace UnityEngine
 
         public override string ToString()
         {
-            return string.Format("({0:F1}, {1:F1}, {2:F1})", x, y, z);
+            return string.Format("({0:F1}, {1:F1}, {2:F1})", Round(x), Round(y), Round(z));
+        }
+
+        /// <summary>
+        /// Printed values round to a tenth, with no "-0.0".
+        /// </summary>
+        internal static float Round(float f)
+        {
+            return (float)Math.Round(f, 1) == 0 ? 0 : f;
         }
     }
 

@@ -1,0 +1,134 @@
+using System.Collections.Generic;
+using System.Globalization;
+using System.Text.RegularExpressions;
+using Xunit;
+
+public class GameplayTests
+{
+    public const string Go = "click GamePanel/clickStart";
+    public const string SteerAway = "mouse down 540 900\nframes 2\nmouse move 1000 900";
+
+    /// <summary>
+    /// With every level open, the commands that start level n from the menu.
+    /// </summary>
+    public static string[] Level(GameSession game, int n)
+    {
+        game.Seed(d =>
+        {
+            for (int i = 0; i < 25; i++)
+            {
+                d.pLevelLock[i] = 1;
+            }
+            d.pSignOne = true;
+        });
+        List<string> commands = new List<string> { MenuTests.Loaded };
+        int chapter = (n - 1) / 5;
+        for (int i = chapter; i != 2; i += chapter < 2 ? 1 : -1)
+        {
+            commands.Add(chapter < 2 ? "drag MainPanel/PageView 300" : "drag MainPanel/PageView -300");
+        }
+        commands.Add("click MainPanel/PageView/MovePanel/Chapter" + (chapter + 1) + "/BtnLevel");
+        commands.Add("click MainPanel/levelPanel/levelItems/Level" + ((n - 1) % 5 + 1));
+        commands.Add("click MainPanel/btnStartGame");
+        commands.Add("wait 1");
+        return commands.ToArray();
+    }
+
+    /// <summary>
+    /// The last position `world` printed for an object.
+    /// </summary>
+    public static float[] Pos(string output, string name)
+    {
+        MatchCollection m = Regex.Matches(output, Regex.Escape(name) + @" \((-?[\d.]+), (-?[\d.]+), (-?[\d.]+)\)");
+        GroupCollection g = m[m.Count - 1].Groups;
+        return new[] { float.Parse(g[1].Value, CultureInfo.InvariantCulture), float.Parse(g[2].Value, CultureInfo.InvariantCulture), float.Parse(g[3].Value, CultureInfo.InvariantCulture) };
+    }
+
+    static string After(string output, string command)
+    {
+        return output.Substring(output.LastIndexOf("> " + command));
+    }
+
+    [Fact]
+    public void TapStartsTheRunAndADragSteersWithinTheRoad()
+    {
+        GameSession game = new GameSession();
+        string output = game.Start(Level(game, 1));
+        output = game.Run("wait 1", "world", Go, "wait 1", "world", SteerAway, "wait 1", "world", "mouse move 100 900", "wait 2", "world");
+        string[] worlds = output.Split("> world");
+        Assert.Equal(0f, Pos(worlds[1], "Player0")[2]);
+        Assert.Equal(8f, Pos(worlds[2], "Player0")[2], 0);
+        Assert.Equal(3.5f, Pos(worlds[3], "Player0")[0]);
+        Assert.Equal(-3.5f, Pos(worlds[4], "Player0")[0]);
+    }
+
+    [Fact]
+    public void StagesLayOutTheirRoadsRingAndTunnel()
+    {
+        GameSession game = new GameSession();
+        game.Start(Level(game, 1));
+        string output = game.Run("wait 2", "world");
+        Assert.Contains("Lu01 (0.0, 0.0, 0.0)", output);
+        Assert.Contains("Lu01 (0.0, 0.0, 40.0)", output);
+        Assert.Contains("Finish (0.0, 0.0, 50.0)", output);
+        Assert.Contains("Text (0.0, 0.0, 50.0) \"0 / 10\"", output);
+        Assert.Contains("suidao (0.0, 0.0, 400.0)", output);
+        Assert.Contains("Form1 (0.0, 0.0, 15.0)", output);
+        Assert.Contains("ball1 (1.0, 0.0, 17.0)", output);
+    }
+
+    [Fact]
+    public void PloughedPropsFillTheRingAndPassTheStage()
+    {
+        GameSession game = new GameSession();
+        game.Start(Level(game, 1));
+        string output = game.Run(Go, "wait 7.5", "world", "wait 4", "world", "screen");
+        Assert.Contains("Text (0.0, 0.0, 50.0) \"20 / 10\"", output);
+        Assert.Equal(20 * (20 / 10f) * 1.1f, (float)game.Get("UIManage", "Instance").GetPanel("GamePanel").coinCount, 0);
+        string passed = After(output, "wait 4");
+        Assert.Contains("Lu011 (0.0, 0.0, 50.0)", passed);
+        Assert.Contains("E_Salvo", passed);
+        Assert.DoesNotContain("line1", passed);
+        Assert.True(Pos(passed, "Player0")[2] > 50);
+    }
+
+    [Fact]
+    public void AirBigBallAndPickupsDoTheirParts()
+    {
+        GameSession game = new GameSession();
+        game.Start(Level(game, 1));
+        string output = game.Run(Go, "wait 1.5", "world", "wait 12", "world", "wait 3", "world", "wait 28", "world", "wait 4", "world");
+        string[] worlds = output.Split("> world");
+        Assert.Contains("  PlayerCube (", worlds[1]);
+        Assert.Contains("Air (0.0, 1.5, 80.0)", worlds[2]);
+        Assert.Contains("scale (1.5, 1.5, 1.5)", worlds[3]);
+        Assert.Contains("Air (9.0, 1.5, 140.0)", worlds[3]);
+        Assert.Contains("ball2 (0.0, 0.0, 10", worlds[3]);
+        Assert.Contains("BigBall (0.0, 4.0, 275.0)", worlds[4]);
+        Assert.DoesNotContain("BigBall (0.0, 4.0, 275.0)", worlds[5]);
+        Assert.Contains("candy1 (2.5, ", worlds[5]);
+    }
+
+    [Fact]
+    public void BoostButtonsSpendOnlyWhileRunningAndNotTwice()
+    {
+        GameSession game = new GameSession();
+        string[] start = Level(game, 1);
+        game.Seed(d =>
+        {
+            d.MagnetCount = 2;
+            d.GiantCount = 2;
+        });
+        game.Start(start);
+        string output = game.Run("click GamePanel/btnMagnet", "click GamePanel/btnGaint", "screen", Go, "wait 0.5",
+            "click GamePanel/btnMagnet", "click GamePanel/btnMagnet", "click GamePanel/btnGaint", "wait 1", "click GamePanel/btnGaint", "screen", "world");
+        Assert.Contains("btnMagnet\n    count \"x2\"\n  btnGaint\n    count \"x2\"", output);
+        Assert.Contains("btnMagnet\n    count \"x1\"\n  btnGaint\n    count \"x1\"", After(output, "screen"));
+        Assert.Equal(1, (int)game.Data.MagnetCount);
+        Assert.Equal(1, (int)game.Data.GiantCount);
+        Assert.Contains("scale (1.5, 1.5, 1.5)", output);
+        Assert.Contains("  chitie (", output);
+        Assert.DoesNotContain("ball1 (1.0,", output);
+        Assert.Contains("ball1 (1.2,", output);
+    }
+}
