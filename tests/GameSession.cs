@@ -60,6 +60,22 @@ public class GameSession
         return output.ToString();
     }
 
+    /// <summary>
+    /// What each run of a command printed, up to the next command; [0] is empty.
+    /// </summary>
+    public static string[] Blocks(string output, string command)
+    {
+        System.Collections.Generic.List<string> blocks = new System.Collections.Generic.List<string> { "" };
+        foreach (string block in ("\n" + output).Split("\n> "))
+        {
+            if (block.StartsWith(command + "\n") || block == command)
+            {
+                blocks.Add(block.Substring(command.Length));
+            }
+        }
+        return blocks.ToArray();
+    }
+
     public Type Type(string name)
     {
         foreach (string assembly in new[] { "Host", "Assembly-CSharp", "UnityEngine" })

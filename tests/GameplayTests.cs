@@ -46,7 +46,8 @@ public class GameplayTests
 
     static string After(string output, string command)
     {
-        return output.Substring(output.LastIndexOf("> " + command));
+        string[] blocks = GameSession.Blocks(output, command);
+        return blocks[blocks.Length - 1];
     }
 
     [Fact]
@@ -55,7 +56,7 @@ public class GameplayTests
         GameSession game = new GameSession();
         string output = game.Start(Level(game, 1));
         output = game.Run("wait 1", "world", Go, "wait 1", "world", SteerAway, "wait 1", "world", "mouse move 100 900", "wait 2", "world");
-        string[] worlds = output.Split("> world");
+        string[] worlds = GameSession.Blocks(output, "world");
         Assert.Equal(0f, Pos(worlds[1], "Player0")[2]);
         Assert.Equal(8f, Pos(worlds[2], "Player0")[2], 0);
         Assert.Equal(3.5f, Pos(worlds[3], "Player0")[0]);
@@ -85,7 +86,7 @@ public class GameplayTests
         string output = game.Run(Go, "wait 7.5", "world", "wait 4", "world", "screen");
         Assert.Contains("Text (0.0, 0.0, 50.0) \"20 / 10\"", output);
         Assert.Equal(20 * (20 / 10f) * 1.1f, (float)game.Get("UIManage", "Instance").GetPanel("GamePanel").coinCount, 0);
-        string passed = After(output, "wait 4");
+        string passed = After(output, "world") + After(output, "screen");
         Assert.Contains("Lu011 (0.0, 0.0, 50.0)", passed);
         Assert.Contains("E_Salvo", passed);
         Assert.DoesNotContain("line1", passed);
@@ -98,7 +99,7 @@ public class GameplayTests
         GameSession game = new GameSession();
         game.Start(Level(game, 1));
         string output = game.Run(Go, "wait 1.5", "world", "wait 12", "world", "wait 3", "world", "wait 28", "world", "wait 4", "world");
-        string[] worlds = output.Split("> world");
+        string[] worlds = GameSession.Blocks(output, "world");
         Assert.Contains("  PlayerCube (", worlds[1]);
         Assert.Contains("Air (0.0, 1.5, 80.0)", worlds[2]);
         Assert.Contains("scale (1.5, 1.5, 1.5)", worlds[3]);
@@ -130,5 +131,61 @@ public class GameplayTests
         Assert.Contains("  chitie (", output);
         Assert.DoesNotContain("ball1 (1.0,", output);
         Assert.Contains("ball1 (1.2,", output);
+    }
+
+    [Fact]
+    public void TooFewPropsFailAndTheReviveCountDecidesWhatFollows()
+    {
+        GameSession game = new GameSession();
+        game.Start(Level(game, 1));
+        string output = game.Run(Go, SteerAway, "wait 9.5", "world", "screen", "wait 1", "screen", "click ResurgencePanel/btnResurgence", "wait 2", "screen",
+            "wait 14", "click ResurgencePanel/btnCancel", "screen", "click ResurgencePanel/twiceRes/btnTResurgence", "wait 22", "screen");
+        string[] screens = GameSession.Blocks(output, "screen");
+        Assert.Contains("Text (0.0, 0.0, 50.0) \"失败\"", After(output, "world"));
+        Assert.Contains("ResurgencePanel\n  btnResurgence\n  btnCancel\n  t_number \"3\"", screens[1]);
+        Assert.Contains("t_number \"2\"", screens[2]);
+        Assert.DoesNotContain("ResurgencePanel", screens[3]);
+        Assert.DoesNotContain("line1", screens[3]);
+        Assert.Contains("twiceRes\n    btnTResurgence", screens[4]);
+        Assert.DoesNotContain("ResurgencePanel", screens[5]);
+        Assert.Contains("t_Level \"第1关\"", screens[5]);
+        Assert.Equal(3, (int)game.Get("UIManage", "Instance").GetPanel("GamePanel").rCount);
+    }
+
+    [Fact]
+    public void CancelOrTimeOutShowsTheResultAndASecondStartBuildsAfresh()
+    {
+        GameSession game = new GameSession();
+        game.Start(Level(game, 1));
+        string output = game.Run(Go, SteerAway, "wait 9.5", "click ResurgencePanel/btnCancel", "screen", "click ResultPanel/btnGet", "screen", "world");
+        Assert.Contains("t_Coin \"0\"", output);
+        Assert.Contains("btnStartGame", After(output, "screen"));
+        Assert.DoesNotContain("Lu01", After(output, "world"));
+
+        output = game.Run("click MainPanel/btnStartGame", "wait 1", "world", Go, "mouse up", "frames 1", SteerAway, "wait 9.5", "screen", "wait 3.5", "screen");
+        Assert.Contains("Lu01 (0.0, 0.0, 40.0)", output);
+        Assert.Contains("Text (0.0, 0.0, 50.0) \"0 / 10\"", output);
+        Assert.Contains("t_number", output);
+        Assert.Contains("ResultPanel", After(output, "screen"));
+        Assert.DoesNotContain("ResurgencePanel", After(output, "screen"));
+    }
+
+    [Fact]
+    public void PauseFreezesTimeTogglesMusicAndPaysOnTheWayBack()
+    {
+        GameSession game = new GameSession();
+        game.Start(Level(game, 1));
+        string output = game.Run(Go, "wait 11", "click GamePanel/btnPause", "world", "wait 1", "world", "click PausePanel/btnMusic", "world",
+            "click PausePanel/btnMusic", "click PausePanel/btnCon", "wait 0.5", "world");
+        string[] worlds = GameSession.Blocks(output, "world");
+        Assert.Equal(Pos(worlds[1], "Player0")[2], Pos(worlds[2], "Player0")[2]);
+        Assert.Contains("Audio_bg_music (0.0, 0.0, 0.0) [stopped]", worlds[3]);
+        Assert.Contains("Audio_bg_music (0.0, 0.0, 0.0) [playing]", worlds[4]);
+        Assert.True(Pos(worlds[4], "Player0")[2] > Pos(worlds[2], "Player0")[2]);
+
+        output = game.Run("click GamePanel/btnPause", "click PausePanel/btnMain", "wait 1", "screen");
+        Assert.Equal(44.0, (double)game.Data.pMoney);
+        Assert.Contains("btnStartGame", output);
+        Assert.DoesNotContain("GamePanel", After(output, "screen"));
     }
 }
