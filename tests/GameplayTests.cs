@@ -188,4 +188,101 @@ public class GameplayTests
         Assert.Contains("btnStartGame", output);
         Assert.DoesNotContain("GamePanel", After(output, "screen"));
     }
+
+    static double Riches(dynamic d)
+    {
+        return (double)d.pMoney + (int)d.MagnetCount + (int)d.GiantCount + (int)d.pLockList[3] + (int)d.pLockList[5];
+    }
+
+    [Fact]
+    public void TheTunnelLoadsTheNextLevelAndABoxInTheRingOpensTheBoxPanel()
+    {
+        GameSession game = new GameSession();
+        string[] start = Level(game, 1);
+        game.Seed(d =>
+        {
+            for (int i = 1; i < 25; i++)
+            {
+                d.pLevelLock[i] = 0;
+            }
+        });
+        game.Start(start);
+        string output = game.Run(Go, "wait 80", "screen", "world");
+        Assert.Contains("  clickAgain\n", output);
+        Assert.Contains("lText \"2\"\n  nText \"3\"", output);
+        Assert.Contains("BoxPanel\n", output);
+        Assert.Contains("  Level2 (0.0, 0.0, 430.0)", output);
+        Assert.Contains("Text (0.0, 0.0, 480.0) \"0 / 10\"", output);
+        Assert.Equal(2, (int)game.Data.pLevel);
+        Assert.Equal(1, (int)game.Data.pLevelLock[1]);
+        Assert.Equal(0, (int)game.Data.pLevelLock[2]);
+
+        double before = Riches(game.Data);
+        output = game.Run("click BoxPanel/btn_Ad", "screen", "click BoxPanel/btn_Back", "screen", Go, "click GamePanel/clickAgain", "wait 3", "world");
+        Assert.DoesNotContain("openIma []", output);
+        Assert.DoesNotContain("BoxPanel", After(output, "screen"));
+        Assert.False((bool)game.Get("UIManage", "Instance").GetPanel("GamePanel").b_UseBox);
+        Assert.Contains("Camera (0.0, 13.0, ", output);
+        Assert.True(Pos(output, "Player0")[2] > 400);
+        double after = 0;
+        game.Seed(d => after = Riches(d));
+        Assert.True(after > before);
+    }
+
+    [Fact]
+    public void AfterAFifthLevelTheNextChapterAndItsThemeFollow()
+    {
+        GameSession game = new GameSession();
+        game.Start(Level(game, 5));
+        string output = game.Run(Go, "wait 85", "screen", "world");
+        Assert.Contains("lText \"1\"\n  nText \"2\"", output);
+        dynamic menu = game.Get("UIManage", "Instance").GetPanel("MainPanel");
+        Assert.Equal("当前关卡2-1", (string)menu.levelItemArray[1].textLevel.text);
+        Assert.Equal(-300f, (float)game.Get("PageView", "instance").tranMovePanel.localPosition.x);
+        Assert.Contains("  Theme2 (", output);
+        Assert.DoesNotContain("  Theme1 (", output);
+        Assert.Contains("  Level6 (", output);
+        Assert.Equal(1, (int)game.Get("PageView", "instance").DragLevel);
+        Assert.Equal(6, (int)game.Data.pLevel);
+        Assert.Equal(1, (int)game.Data.pLevelLock[5]);
+    }
+
+    [Fact]
+    public void LevelTwentyFiveEndsWithTheFinishPanelAndADoublePay()
+    {
+        GameSession game = new GameSession();
+        game.Start(Level(game, 25));
+        string output = game.Run(Go, "wait 90", "screen", "click GamePanel/finishPanel/btnFinish", "screen");
+        Assert.Contains("  finishPanel\n    btnFinish", output);
+        Assert.DoesNotContain("Level26", output);
+        Assert.Contains("t_Level \"第25关\"", output);
+        int coins = (int)game.Get("UIManage", "Instance").GetPanel("GamePanel").coinCount;
+        Assert.True(coins > 0);
+        output = game.Run("click ResultPanel/btnDouble", "screen");
+        Assert.Equal(2.0 * coins, (double)game.Data.pMoney);
+        Assert.Contains("btnStartGame", output);
+    }
+
+    [Fact]
+    public void TheCameraFollowsAndTheKeysLowerOrRaiseIt()
+    {
+        GameSession game = new GameSession();
+        game.Start(Level(game, 1));
+        string output = game.Run(Go, "wait 1", "world", "key Q", "wait 3", "world", "key W", "wait 3", "world");
+        string[] worlds = GameSession.Blocks(output, "world");
+        Assert.Equal(Pos(worlds[1], "Player0")[2] - 10, Pos(worlds[1], "  Camera")[2], 1);
+        Assert.Equal(new[] { 10f, 8f, 13f }, new[] { Pos(worlds[1], "  Camera")[1], Pos(worlds[2], "  Camera")[1], Pos(worlds[3], "  Camera")[1] });
+    }
+
+    [Fact]
+    public void LevelAgainLaysTheStagesOutAgain()
+    {
+        GameSession game = new GameSession();
+        game.Start(Level(game, 1));
+        game.Run(Go, "wait 12");
+        game.Get("LevelManger", "Instance").LevelAgain();
+        string output = game.Run("wait 2", "world");
+        Assert.Contains("Text (0.0, 0.0, 50.0) \"0 / 10\"", output);
+        Assert.Contains("ball1 (1.0, 0.0, 17.0)", output);
+    }
 }
