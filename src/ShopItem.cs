@@ -95,7 +95,7 @@ public class ShopItem : UIBase
             mShopPanel.useIma = usingIma;
             mShopPanel.useButtonIma = btn_use;
 
-            PlayerData.Instance.pUse = Id;
+            PlayerData.Instance.pUse = Id + 1;
             usingIma.SetActive(true);
             btn_use.gameObject.SetActive(false);
             // Swap the live player object before saving, so the saved pUse matches what is on

@@ -64,6 +64,7 @@ public class ShopPanel2 : UIBase
             }
         }
         btnBack.OnBindEventClick(OnClick);
+        btnAD.OnBindEventClick(OnClick);
         base.Init();
     }
     void OnClick(GameObject go)
@@ -88,10 +89,10 @@ public class ShopPanel2 : UIBase
                     {
                        
                         Debug.Log(" 金币买");
-                        // This check is strict, so a player with exactly the price cannot buy.
-                        if (PlayerData.Instance.pMoney > ShopData.GetMoney[i])
+                        if (PlayerData.Instance.pMoney >= ShopData.GetMoney[i])
                         {
-                            // No coins are deducted here; the entry is only marked unlocked.
+                            PlayerData.Instance.pMoney -= ShopData.GetMoney[i];
+                            coinText.text = PlayerData.Instance.pMoney.ToString();
                             PlayerData.Instance.pLockList[i] = 1;
                             useButton[i].gameObject.SetActive(true);
                             adButton[i].gameObject.SetActive(false);

@@ -179,14 +179,14 @@ public class SignPanel : UIBase
                     mAwardPanel.AwardPath[0] = "Image/SignPanel/Skin2";
                     mAwardPanel.AwardCount[0] = SignData.SignDoubleNum[signDay];
                     // Skin rewards unlock fixed pLockList slots: Skin2 is index 1 and Skin5 is
-                    // index 3.
+                    // index 4.
                     PlayerData.Instance.pLockList[1] = 1;
                     mAwardPanel.ShowAward();
                     break;
                 case "Skin5":
                     mAwardPanel.AwardPath[0] = "Image/SignPanel/Skin5";
                     mAwardPanel.AwardCount[0] = SignData.SignDoubleNum[signDay];
-                    PlayerData.Instance.pLockList[3] = 1;
+                    PlayerData.Instance.pLockList[4] = 1;
                     mAwardPanel.ShowAward();
                     break;
             }

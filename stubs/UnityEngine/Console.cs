@@ -29,7 +29,7 @@ namespace UnityStub
                 output.WriteLine("> " + line);
                 try
                 {
-                    Execute(line.Split(' ', StringSplitOptions.RemoveEmptyEntries));
+                    Execute(line);
                 }
                 catch (FormatException)
                 {
@@ -53,8 +53,10 @@ namespace UnityStub
             return float.Parse(s, CultureInfo.InvariantCulture);
         }
 
-        static void Execute(string[] a)
+        static void Execute(string line)
         {
+            string[] a = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            string rest = line.Substring(a[0].Length).Trim();
             switch (a[0])
             {
                 case "wait":
@@ -83,8 +85,10 @@ namespace UnityStub
                     }
                     break;
                 case "click":
+                    Pointer(rest, null);
+                    break;
                 case "drag":
-                    Pointer(a);
+                    Pointer(rest.Substring(0, rest.LastIndexOf(' ')), a[a.Length - 1]);
                     break;
                 case "mouse":
                     Input.Mouse(a[1] == "down" ? true : a[1] == "up" ? false : (bool?)null, a.Length > 3 ? Number(a[2]) : Input.mousePosition.x, a.Length > 3 ? Number(a[3]) : Input.mousePosition.y);
@@ -178,10 +182,10 @@ namespace UnityStub
         /// path under the canvas; each event goes to the nearest object up the hierarchy that
         /// handles it. The frame then runs.
         /// </summary>
-        static void Pointer(string[] a)
+        static void Pointer(string path, string dx)
         {
             Transform t = Canvas();
-            foreach (string part in a[1].Split('/'))
+            foreach (string part in path.Split('/'))
             {
                 Transform next = null;
                 foreach (Transform child in t == null ? new Transform[0] : t.m_Children.ToArray())
@@ -196,11 +200,11 @@ namespace UnityStub
             }
             if (t == null)
             {
-                Out.WriteLine("not active: " + a[1]);
+                Out.WriteLine("not active: " + path);
                 return;
             }
             PointerEventData data = new PointerEventData { position = new Vector2(Camera.ScreenWidth / 2, Camera.ScreenHeight / 2) };
-            if (a[0] == "click")
+            if (dx == null)
             {
                 Dispatch<IPointerDownHandler>(t, h => h.OnPointerDown(data));
                 Dispatch<IPointerUpHandler>(t, h => h.OnPointerUp(data));
@@ -209,7 +213,7 @@ namespace UnityStub
             else
             {
                 Dispatch<IBeginDragHandler>(t, h => h.OnBeginDrag(data));
-                data.position.x += Number(a[2]);
+                data.position.x += Number(dx);
                 Dispatch<IDragHandler>(t, h => h.OnDrag(data));
                 Dispatch<IEndDragHandler>(t, h => h.OnEndDrag(data));
             }
