@@ -158,26 +158,6 @@ namespace UnityEngine
             return new Quaternion(-q.x, -q.y, -q.z, q.w);
         }
 
-        public Vector3 eulerAngles
-        {
-            get
-            {
-                Vector3 f = this * Vector3.forward;
-                Vector3 u = this * Vector3.up;
-                float ex = (float)Math.Asin(Mathf.Clamp(-f.y, -1, 1)) * Mathf.Rad2Deg;
-                float ey = (float)Math.Atan2(f.x, f.z) * Mathf.Rad2Deg;
-                Vector3 upNoRoll = Euler(new Vector3(ex, ey, 0)) * Vector3.up;
-                Vector3 rightNoRoll = Euler(new Vector3(ex, ey, 0)) * Vector3.right;
-                float ez = (float)Math.Atan2(-Dot(u, rightNoRoll), Dot(u, upNoRoll)) * Mathf.Rad2Deg;
-                return new Vector3(Mathf.Repeat(ex, 360), Mathf.Repeat(ey, 360), Mathf.Repeat(ez, 360));
-            }
-        }
-
-        static float Dot(Vector3 a, Vector3 b)
-        {
-            return a.x * b.x + a.y * b.y + a.z * b.z;
-        }
-
         public static Quaternion operator *(Quaternion a, Quaternion b)
         {
             return new Quaternion(
@@ -209,11 +189,6 @@ namespace UnityEngine
             this.b = b;
             this.a = a;
         }
-
-        public override string ToString()
-        {
-            return string.Format("RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
-        }
     }
 
     public static class Mathf
@@ -233,12 +208,6 @@ namespace UnityEngine
         {
             return a + (b - a) * Clamp(t, 0, 1);
         }
-
-        public static float Repeat(float t, float length)
-        {
-            float r = t - (float)Math.Floor(t / length) * length;
-            return r >= length - 1e-4f ? 0 : r;
-        }
     }
 
     public static class Random
@@ -251,11 +220,6 @@ namespace UnityEngine
         public static int Range(int min, int max)
         {
             return max <= min ? min : s_random.Next(min, max);
-        }
-
-        public static float Range(float min, float max)
-        {
-            return min + (float)s_random.NextDouble() * (max - min);
         }
     }
 }
