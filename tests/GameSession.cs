@@ -76,6 +76,15 @@ public class GameSession
         return blocks.ToArray();
     }
 
+    /// <summary>
+    /// What the last run of a command printed.
+    /// </summary>
+    public static string Last(string output, string command)
+    {
+        string[] blocks = Blocks(output, command);
+        return blocks[blocks.Length - 1];
+    }
+
     public Type Type(string name)
     {
         foreach (string assembly in new[] { "Host", "Assembly-CSharp", "UnityEngine" })

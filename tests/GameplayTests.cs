@@ -44,12 +44,6 @@ public class GameplayTests
         return new[] { float.Parse(g[1].Value, CultureInfo.InvariantCulture), float.Parse(g[2].Value, CultureInfo.InvariantCulture), float.Parse(g[3].Value, CultureInfo.InvariantCulture) };
     }
 
-    static string After(string output, string command)
-    {
-        string[] blocks = GameSession.Blocks(output, command);
-        return blocks[blocks.Length - 1];
-    }
-
     [Fact]
     public void TapStartsTheRunAndADragSteersWithinTheRoad()
     {
@@ -86,7 +80,7 @@ public class GameplayTests
         string output = game.Run(Go, "wait 7.5", "world", "wait 4", "world", "screen");
         Assert.Contains("Text (0.0, 0.0, 50.0) \"20 / 10\"", output);
         Assert.Equal(20 * (20 / 10f) * 1.1f, (float)game.Get("UIManage", "Instance").GetPanel("GamePanel").coinCount, 0);
-        string passed = After(output, "world") + After(output, "screen");
+        string passed = GameSession.Last(output, "world") + GameSession.Last(output, "screen");
         Assert.Contains("Lu011 (0.0, 0.0, 50.0)", passed);
         Assert.Contains("E_Salvo", passed);
         Assert.DoesNotContain("line1", passed);
@@ -124,7 +118,7 @@ public class GameplayTests
         string output = game.Run("click GamePanel/btnMagnet", "click GamePanel/btnGaint", "screen", Go, "wait 0.5",
             "click GamePanel/btnMagnet", "click GamePanel/btnMagnet", "click GamePanel/btnGaint", "wait 1", "click GamePanel/btnGaint", "screen", "world");
         Assert.Contains("btnMagnet\n    count \"x2\"\n  btnGaint\n    count \"x2\"", output);
-        Assert.Contains("btnMagnet\n    count \"x1\"\n  btnGaint\n    count \"x1\"", After(output, "screen"));
+        Assert.Contains("btnMagnet\n    count \"x1\"\n  btnGaint\n    count \"x1\"", GameSession.Last(output, "screen"));
         Assert.Equal(1, (int)game.Data.MagnetCount);
         Assert.Equal(1, (int)game.Data.GiantCount);
         Assert.Contains("scale (1.5, 1.5, 1.5)", output);
@@ -141,7 +135,7 @@ public class GameplayTests
         string output = game.Run(Go, SteerAway, "wait 9.5", "world", "screen", "wait 1", "screen", "click ResurgencePanel/btnResurgence", "wait 2", "screen",
             "wait 14", "click ResurgencePanel/btnCancel", "screen", "click ResurgencePanel/twiceRes/btnTResurgence", "wait 22", "screen");
         string[] screens = GameSession.Blocks(output, "screen");
-        Assert.Contains("Text (0.0, 0.0, 50.0) \"失败\"", After(output, "world"));
+        Assert.Contains("Text (0.0, 0.0, 50.0) \"失败\"", GameSession.Last(output, "world"));
         Assert.Contains("ResurgencePanel\n  btnResurgence\n  btnCancel\n  t_number \"3\"", screens[1]);
         Assert.Contains("t_number \"2\"", screens[2]);
         Assert.DoesNotContain("ResurgencePanel", screens[3]);
@@ -159,15 +153,15 @@ public class GameplayTests
         game.Start(Level(game, 1));
         string output = game.Run(Go, SteerAway, "wait 9.5", "click ResurgencePanel/btnCancel", "screen", "click ResultPanel/btnGet", "screen", "world");
         Assert.Contains("t_Coin \"0\"", output);
-        Assert.Contains("btnStartGame", After(output, "screen"));
-        Assert.DoesNotContain("Lu01", After(output, "world"));
+        Assert.Contains("btnStartGame", GameSession.Last(output, "screen"));
+        Assert.DoesNotContain("Lu01", GameSession.Last(output, "world"));
 
         output = game.Run("click MainPanel/btnStartGame", "wait 1", "world", Go, "mouse up", "frames 1", SteerAway, "wait 9.5", "screen", "wait 3.5", "screen");
         Assert.Contains("Lu01 (0.0, 0.0, 40.0)", output);
         Assert.Contains("Text (0.0, 0.0, 50.0) \"0 / 10\"", output);
         Assert.Contains("t_number", output);
-        Assert.Contains("ResultPanel", After(output, "screen"));
-        Assert.DoesNotContain("ResurgencePanel", After(output, "screen"));
+        Assert.Contains("ResultPanel", GameSession.Last(output, "screen"));
+        Assert.DoesNotContain("ResurgencePanel", GameSession.Last(output, "screen"));
     }
 
     [Fact]
@@ -186,7 +180,7 @@ public class GameplayTests
         output = game.Run("click GamePanel/btnPause", "click PausePanel/btnMain", "wait 1", "screen");
         Assert.Equal(44.0, (double)game.Data.pMoney);
         Assert.Contains("btnStartGame", output);
-        Assert.DoesNotContain("GamePanel", After(output, "screen"));
+        Assert.DoesNotContain("GamePanel", GameSession.Last(output, "screen"));
     }
 
     static double Riches(dynamic d)
@@ -220,7 +214,7 @@ public class GameplayTests
         double before = Riches(game.Data);
         output = game.Run("click BoxPanel/btn_Ad", "screen", "click BoxPanel/btn_Back", "screen", Go, "click GamePanel/clickAgain", "wait 3", "world");
         Assert.DoesNotContain("openIma []", output);
-        Assert.DoesNotContain("BoxPanel", After(output, "screen"));
+        Assert.DoesNotContain("BoxPanel", GameSession.Last(output, "screen"));
         Assert.False((bool)game.Get("UIManage", "Instance").GetPanel("GamePanel").b_UseBox);
         Assert.Contains("Camera (0.0, 13.0, ", output);
         Assert.True(Pos(output, "Player0")[2] > 400);

@@ -5,12 +5,6 @@ public class ShopTests
 {
     const string Items = "ShopPanel/sPanel/Scroll View/Viewport/Content/Commodity/";
 
-    static string Last(string output, string command)
-    {
-        string[] blocks = GameSession.Blocks(output, command);
-        return blocks[blocks.Length - 1];
-    }
-
     [Fact]
     public void TheShopSellsCoinAndAdSkinsAndKeepsTheChosenOne()
     {
@@ -22,9 +16,9 @@ public class ShopTests
 
         output = game.Run("click TipPanel/btn_Back", "click ShopPanel/btnAD", "click ShopPanel/btnAD", "screen", "click " + Items + "Skin1/btnAd", "screen");
         Assert.Contains("coinText \"1000\"", output);
-        Assert.Contains("coinText \"0\"", Last(output, "screen"));
-        Assert.Contains("Skin1\n              canuse", Last(output, "screen"));
-        Assert.Contains("Image [Skin1]\n      Text \"x1\"", Last(output, "screen"));
+        Assert.Contains("coinText \"0\"", GameSession.Last(output, "screen"));
+        Assert.Contains("Skin1\n              canuse", GameSession.Last(output, "screen"));
+        Assert.Contains("Image [Skin1]\n      Text \"x1\"", GameSession.Last(output, "screen"));
         Assert.Equal(0.0, (double)game.Data.pMoney);
 
         output = game.Run("click AwardPanel/btnGain", "click " + Items + "Skin7/btnAd", "screen", "click " + Items + "Skin7/btnAd",
@@ -33,8 +27,8 @@ public class ShopTests
         Assert.Contains("Skin1\n              using\n            Skin2\n              btnAd\n", output);
         Assert.Contains("Skin7\n              canuse", output);
         Assert.Equal(0, (int)game.Data.pLockList[1]);
-        Assert.Contains("  Player1 (", Last(output, "world"));
-        Assert.DoesNotContain("ShopPanel", Last(output, "screen"));
+        Assert.Contains("  Player1 (", GameSession.Last(output, "world"));
+        Assert.DoesNotContain("ShopPanel", GameSession.Last(output, "screen"));
 
         output = game.Start(MenuTests.Loaded, "click MainPanel/btnShop", "screen");
         Assert.Equal(1, (int)game.Data.pUse);
@@ -53,7 +47,7 @@ public class ShopTests
         Assert.Contains("不够钱", output);
         Assert.Contains("coinText \"1000\"", output);
         Assert.Contains("Lock1\n        text \"1000\"\n        image [Coin]", output);
-        string last = Last(output, "screen");
+        string last = GameSession.Last(output, "screen");
         Assert.Contains("coinText \"0\"", last);
         Assert.DoesNotContain("Lock1", last);
         Assert.Contains("Lock7\n        text \"1/2\"\n        image [AD]", last);
@@ -61,7 +55,7 @@ public class ShopTests
 
         output = game.Run("click ShopPanel2/sPanel/Lock/Lock7", "click ShopPanel2/btnBack", "screen");
         Assert.Equal(1, (int)game.Data.pLockList[6]);
-        Assert.DoesNotContain("ShopPanel2", Last(output, "screen"));
+        Assert.DoesNotContain("ShopPanel2", GameSession.Last(output, "screen"));
     }
 
     [Fact]
@@ -72,7 +66,7 @@ public class ShopTests
             "click AwardPanel/btnGain", "screen");
         Assert.Contains("AwardPanel\n  btnGain\n  Award1\n    Image [Gaint]\n      Text \"x1\"\n  Award2\n    Image [Magnet]\n      Text \"x1\"", output);
         Assert.DoesNotContain("FreeShopPanel", output.Substring(output.IndexOf("AwardPanel")));
-        Assert.DoesNotContain("AwardPanel", Last(output, "screen"));
+        Assert.DoesNotContain("AwardPanel", GameSession.Last(output, "screen"));
         dynamic award = game.Get("UIManage", "Instance").GetPanel("AwardPanel");
         Assert.Equal(new[] { "", "" }, (string[])award.AwardPath);
         Assert.Equal(new[] { 0, 0 }, (int[])award.AwardCount);
