@@ -18,7 +18,6 @@ public static class Program
     public static void Run(string workDir, TextReader input, TextWriter output)
     {
         Application.dataPath = workDir.Replace('\\', '/').TrimEnd('/') + "/Assets";
-        Engine.Out = output;
         new GameObject("EventSystem");
         new GameObject("Main").AddComponent<LoadGame>();
         Engine.RunConsole(input, output);

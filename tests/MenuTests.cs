@@ -69,7 +69,7 @@ public class MenuTests
         Assert.Contains("Error: 零点刷新", output);
         Assert.Equal(2, (int)game.Data.pSignDay);
         Assert.False((bool)game.Data.pSign || (bool)game.Data.pDoubleSign);
-        Assert.Contains("txtTitle \"第2天\"", output);
+        Assert.Contains("txtTitle \"第2天\"\n      txtDes \"100\"\n      imgProp [Coin]\n      select", output);
 
         game.Seed(d => d.pTomorrowZeroTime = DateTime.Now.AddMinutes(-1).ToString());
         game.Start(Loaded);

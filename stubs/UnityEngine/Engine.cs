@@ -325,7 +325,7 @@ namespace UnityStub
 
         internal static bool IsSerialized(FieldInfo f)
         {
-            return !f.IsStatic && !f.IsInitOnly && !f.IsLiteral && !f.IsNotSerialized
+            return !f.IsStatic && !f.IsInitOnly && !f.IsLiteral && !f.IsDefined(typeof(NonSerializedAttribute), false)
                 && (f.IsPublic || f.IsDefined(typeof(SerializeField), false))
                 && !typeof(Delegate).IsAssignableFrom(f.FieldType);
         }
@@ -384,7 +384,7 @@ namespace UnityStub
                 }
                 return dst;
             }
-            if (vt.IsSerializable && (vt.Namespace == null || !vt.Namespace.StartsWith("System")))
+            if (vt.IsDefined(typeof(SerializableAttribute), false) && (vt.Namespace == null || !vt.Namespace.StartsWith("System")))
             {
                 object dst = Activator.CreateInstance(vt, true);
                 CopyFields(v, dst, vt, map);
