@@ -30,11 +30,29 @@ public class PartsTests
     class Recorder : ObjectBase
     {
         public List<object> calls = new List<object>();
-        protected override void OnInit() { calls.Add("init"); }
-        protected override void OnUpdate(float dt) { calls.Add("update"); calls.Add(dt); }
-        protected override void OnFixedUpdate(float dt) { calls.Add("fixed"); calls.Add(dt); }
-        protected override void OnLateUpdate(float dt) { calls.Add("late"); calls.Add(dt); }
-        protected override void OnDestroy() { calls.Add("destroy"); }
+        protected override void OnInit()
+        {
+            calls.Add("init");
+        }
+        protected override void OnUpdate(float dt)
+        {
+            calls.Add("update");
+            calls.Add(dt);
+        }
+        protected override void OnFixedUpdate(float dt)
+        {
+            calls.Add("fixed");
+            calls.Add(dt);
+        }
+        protected override void OnLateUpdate(float dt)
+        {
+            calls.Add("late");
+            calls.Add(dt);
+        }
+        protected override void OnDestroy()
+        {
+            calls.Add("destroy");
+        }
     }
 
     class Plain : ObjectBase
