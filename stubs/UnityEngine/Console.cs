@@ -40,7 +40,7 @@ namespace UnityStub
             output.Flush();
         }
 
-        public static void Frames(int count)
+        static void Frames(int count)
         {
             for (int i = 0; i < count && !s_QuitRequested; i++)
             {

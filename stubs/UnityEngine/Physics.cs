@@ -37,7 +37,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Vector3 point;
-        public float distance;
         public Collider collider;
 
         public Transform transform
@@ -354,7 +353,7 @@ namespace UnityEngine
                 if (RayBox(ray, min, max, out t) && t <= best)
                 {
                     best = t;
-                    hitInfo = new RaycastHit { point = ray.origin + ray.direction * t, distance = t, collider = col };
+                    hitInfo = new RaycastHit { point = ray.origin + ray.direction * t, collider = col };
                 }
             }
             return hitInfo.collider != null;
