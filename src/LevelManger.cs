@@ -51,7 +51,6 @@ public class LevelManger : MonoBehaviour {
         // same ground.
         nowLevel.gameObject.SetActive(false);
         nowLevel.gameObject.SetActive(true);
-        nowLevel.AgainGame();
     }
 
     public void ChangeNextLevel()

@@ -75,7 +75,12 @@ public class PageView : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDrag
     public void OnBeginDrag(PointerEventData eventData)
     {
         beginDragPos = eventData.position;
-        panelBeginPos = tranMovePanel.localPosition;
+        // A drag during a spring-back starts from the page it was springing back to.
+        if (!isMoveBack)
+        {
+            panelBeginPos = tranMovePanel.localPosition;
+        }
+        isMoveBack = false;
     }
 
     public void OnDrag(PointerEventData eventData)
@@ -89,7 +94,7 @@ public class PageView : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDrag
     {
         dragDis = eventData.position.x - beginDragPos.x;
         print(this.GetType().ToString() + "/OnEndDrag/" + dragDis);
-        if (dragDis > maxDragDis)
+        if (dragDis > maxDragDis && curChapterId > 0)
         {
             // The page snaps a full width from where the drag began, which moves one page per
             // swipe whatever the drag length.
@@ -101,7 +106,7 @@ public class PageView : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDrag
             }
             SetChapterItemScale(1);
         }
-        else if (dragDis < (-maxDragDis))
+        else if (dragDis < (-maxDragDis) && curChapterId < 4)
         {
             tranMovePanel.localPosition = panelBeginPos - Vector3.right * fPageWidth;
             curChapterId++;

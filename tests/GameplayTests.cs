@@ -212,7 +212,10 @@ public class GameplayTests
         Assert.Equal(0, (int)game.Data.pLevelLock[2]);
 
         double before = Riches(game.Data);
-        output = game.Run("click BoxPanel/btn_Ad", "screen", "click BoxPanel/btn_Back", "screen", Go, "click GamePanel/clickAgain", "wait 3", "world");
+        output = game.Run("click BoxPanel/closeIma/btn_Ad", "screen");
+        double once = Riches(game.Data);
+        output += game.Run("click BoxPanel/closeIma/btn_Ad", "click BoxPanel/openIma/btn_Back", "screen", Go, "click GamePanel/clickAgain", "wait 3", "world");
+        Assert.Contains("not active: BoxPanel/closeIma/btn_Ad", output);
         Assert.DoesNotContain("openIma []", output);
         Assert.DoesNotContain("BoxPanel", GameSession.Last(output, "screen"));
         Assert.False((bool)game.Get("UIManage", "Instance").GetPanel("GamePanel").b_UseBox);
@@ -220,7 +223,8 @@ public class GameplayTests
         Assert.True(Pos(output, "Player0")[2] > 400);
         double after = 0;
         game.Seed(d => after = Riches(d));
-        Assert.True(after > before);
+        Assert.True(once > before);
+        Assert.Equal(once, after);
     }
 
     [Fact]
@@ -277,6 +281,6 @@ public class GameplayTests
         game.Get("LevelManger", "Instance").LevelAgain();
         string output = game.Run("wait 2", "world");
         Assert.Contains("Text (0.0, 0.0, 50.0) \"0 / 10\"", output);
-        Assert.Contains("ball1 (1.0, 0.0, 17.0)", output);
+        Assert.Equal(20, output.Split("  ball1 (").Length - 1);
     }
 }

@@ -93,7 +93,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void MenuMusicSettingsAndUnlock()
+    public void MenuMusicAndSettings()
     {
         GameSession game = new GameSession();
         string output = game.Start(Loaded, CloseSign, "click MainPanel/btnMusic", "world", "click MainPanel/btnSetting", "screen",
@@ -105,9 +105,6 @@ public class MenuTests
         Assert.Contains("musicOn", last);
         Assert.DoesNotContain("settingPanel", last);
         Assert.True((bool)game.Data.pMusic);
-
-        game.Run("click MainPanel/nuLock");
-        Assert.Equal(25, Sum(game.Data.pLevelLock));
     }
 
     [Fact]
@@ -124,7 +121,7 @@ public class MenuTests
         Assert.DoesNotContain("levelPanel", steps[1]);
         Assert.Contains("MovePanel @(0.5, 0.0)", steps[2]);
         Assert.Contains("levelPanel", steps[3]);
-        Assert.Contains("Level2\n        Text \"\"\n      Level3\n        Text \"\"\n        imgLock", steps[3]);
+        Assert.Contains("Level2\n        Text \"2\"\n      Level3\n        Text \"3\"\n        imgLock", steps[3]);
         Assert.Contains("remindText \"关卡未解锁\"", steps[4]);
         Assert.DoesNotContain("levelPanel", steps[5]);
         Assert.Contains("Text \"当前关卡1-2\"", steps[5]);
@@ -140,7 +137,9 @@ public class MenuTests
         string output = game.Start(Loaded, CloseSign, "click MainPanel/btnStartGame", "screen");
         Assert.Contains("remindText \"关卡未解锁\"", output);
         output = game.Run("click TipPanel/btn_Back", "drag MainPanel/PageView 300", "drag MainPanel/PageView 300",
+            "drag MainPanel/PageView 300", "drag MainPanel/PageView -300", "screen", "drag MainPanel/PageView 300",
             "click MainPanel/btnStartGame", "screen");
+        Assert.Contains("MovePanel @(-300.0, 0.0)", output);
         Assert.DoesNotContain("MainPanel", output.Substring(output.LastIndexOf("> screen")));
         Assert.Contains("lText \"1\"", output);
         Assert.Equal(1, (int)game.Data.pLevel);

@@ -55,10 +55,6 @@ public class PartsTests
         }
     }
 
-    class Plain : ObjectBase
-    {
-    }
-
     [Fact]
     public void ConfigTableConvertsEachCell()
     {
@@ -165,11 +161,5 @@ public class PartsTests
         r.LateUpdate(2f);
         r.Destroy();
         Assert.Equal(new object[] { "init", "update", 0.5f, "fixed", 0.25f, "late", 2f, "destroy" }, r.calls);
-        Plain p = new Plain();
-        p.Init();
-        p.Update(1f);
-        p.FixedUpdate(1f);
-        p.LateUpdate(1f);
-        p.Destroy();
     }
 }

@@ -129,11 +129,6 @@ namespace UnityEngine
             get { return m_Transform; }
         }
 
-        public bool activeSelf
-        {
-            get { return m_ActiveSelf; }
-        }
-
         public bool activeInHierarchy
         {
             get
