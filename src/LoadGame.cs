@@ -23,6 +23,7 @@ public class LoadGame : MonoBehaviour
 
     void Start()
     {
+        mInstance = this;
         if (m_bIsInit)
         {
             // 初始化数据

@@ -53,11 +53,11 @@ public class ObjectLoader
             SpriteHolder holder = res.GetScriptableObject<SpriteHolder>();
             if (null != holder)
             {
-                // The wrapper is destroyed once the sprite is taken, but only on success; a failed
-                // cast leaves it undestroyed.
+                // The wrapper is destroyed once the sprite is taken.
                 res.Destroy();
                 return holder.pSprite;
             }
+            res.Destroy();
         }
         return null;
     }

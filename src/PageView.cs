@@ -21,8 +21,7 @@ public class PageView : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDrag
     /// </summary>
     private int curChapterId = 2;//当前章节ID
     /// <summary>
-    /// Scale multipliers by distance from the centred chapter. Index 3 is the largest, so ids must
-    /// stay within 3 of curChapterId.
+    /// Scale multipliers by distance from the centred chapter; cards 3 or more away take the last.
     /// </summary>
     private float[] chapterScaleNum = new float[4] { 1f, 0.8f, 0.6f, 0.4f };
     private bool isMoveBack = false;
@@ -135,7 +134,7 @@ public class PageView : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDrag
         foreach (var item in listTranChapterItem)
         {
             int temp = Mathf.Abs(item.ChapterId - curChapterId);
-            item.transform.localScale = Vector3.one * scaleFactor * chapterScaleNum[temp];
+            item.transform.localScale = Vector3.one * scaleFactor * chapterScaleNum[Mathf.Min(temp, chapterScaleNum.Length - 1)];
         }
     }
 

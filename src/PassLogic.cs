@@ -40,6 +40,7 @@ public class PassLogic : MonoBehaviour
     private void OnEnable()
     {
         now_num = 0;
+        list_Obj = new List<GameObject>();
         passText.text = "0 / " + pass_num.ToString();
         bFinish = false;
     }

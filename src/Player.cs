@@ -74,9 +74,9 @@ public class Player : MonoBehaviour
         RaycastHit hitpoint;
 
      
-        // A drag starts only when the press hits groundLayer within 80 units; the stored offset
+        // A drag starts when a held press hits groundLayer within 80 units; the stored offset
         // stops the player jumping under the finger.
-        if (Input.GetMouseButtonDown(0) && Physics.Raycast(mainCamera.ScreenPointToRay(Input.mousePosition), out hitpoint, 80, groundLayer))
+        if (!isClick && Input.GetMouseButton(0) && Physics.Raycast(mainCamera.ScreenPointToRay(Input.mousePosition), out hitpoint, 80, groundLayer))
         {
             fingerOffset = transform.position - hitpoint.point;
 
@@ -90,7 +90,7 @@ public class Player : MonoBehaviour
             turnAmount.x = Mathf.Lerp(turnAmount.x, hitpoint.point.x + fingerOffset.x, Time.deltaTime * agility);
         }
 
-        if (Input.GetMouseButtonUp(0))
+        if (!Input.GetMouseButton(0))
         {
             isClick = false;
         }

@@ -19,8 +19,8 @@ public class ShopItem : UIBase
     private GamePanel mGamePanel;
     AwardPanel mAwardPanel;
     /// <summary>
-    /// Shows the use button once the skin is unlocked. Returns early if Start has not run yet,
-    /// since btn_Ad is only looked up there.
+    /// Shows the use button once the skin is unlocked and not in use. Returns early if Start has
+    /// not run yet, since btn_Ad is only looked up there.
     /// </summary>
     public new void Init()
     {
@@ -31,7 +31,7 @@ public class ShopItem : UIBase
         if (PlayerData.Instance.pLockList[Id] == 1)
         {
             btn_Ad.gameObject.SetActive(false);
-            btn_use.gameObject.SetActive(true);
+            btn_use.gameObject.SetActive(PlayerData.Instance.pUse != Id + 1);
         }
     }
     void Start()

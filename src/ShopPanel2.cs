@@ -34,11 +34,9 @@ public class ShopPanel2 : UIBase
         Transform pLock = transform.Find("sPanel/Lock");
         for (int i = 0; i < shopCount; i++)
         {
-            // useButton and adButton refer to the same component on child i, so both lists route
-            // the same click.
             useButton[i] = pLock.GetChild(i).GetComponent<UIButton>();
             useButton[i].OnBindEventClick(OnClick);
-            adButton[i] = pLock.GetChild(i).GetComponent<UIButton>();
+            adButton[i] = pLock.GetChild(i).Find("btnAd").GetComponent<UIButton>();
             adButton[i].OnBindEventClick(OnClick);
             if (PlayerData.Instance.pLockList[i] == 0)
             {

@@ -49,12 +49,14 @@ public class GameplayTests
     {
         GameSession game = new GameSession();
         string output = game.Start(Level(game, 1));
-        output = game.Run("wait 1", "world", Go, "wait 1", "world", SteerAway, "wait 1", "world", "mouse move 100 900", "wait 2", "world");
+        output = game.Run("wait 1", "world", Go, "wait 1", "world", SteerAway, "wait 1", "world", "mouse move 100 900", "wait 2", "world",
+            "click GamePanel/btnPause", "mouse up", "frames 1", "click PausePanel/btnCon", "mouse move 1000 900", "wait 1", "world");
         string[] worlds = GameSession.Blocks(output, "world");
         Assert.Equal(0f, Pos(worlds[1], "Player0")[2]);
         Assert.Equal(8f, Pos(worlds[2], "Player0")[2], 0);
         Assert.Equal(3.5f, Pos(worlds[3], "Player0")[0]);
         Assert.Equal(-3.5f, Pos(worlds[4], "Player0")[0]);
+        Assert.Equal(-3.5f, Pos(worlds[5], "Player0")[0]);
     }
 
     [Fact]
@@ -151,8 +153,9 @@ public class GameplayTests
     {
         GameSession game = new GameSession();
         game.Start(Level(game, 1));
-        string output = game.Run(Go, SteerAway, "wait 9.5", "click ResurgencePanel/btnCancel", "screen", "click ResultPanel/btnGet", "screen", "world");
-        Assert.Contains("t_Coin \"0\"", output);
+        string output = game.Run(Go, "mouse down 540 900", "frames 2", "mouse move 800 900", "wait 9.5", "click ResurgencePanel/btnCancel", "screen",
+            "click ResultPanel/btnGet", "screen", "world");
+        Assert.Contains("t_Coin \"1\"", output);
         Assert.Contains("btnStartGame", GameSession.Last(output, "screen"));
         Assert.DoesNotContain("Lu01", GameSession.Last(output, "world"));
 
@@ -161,6 +164,7 @@ public class GameplayTests
         Assert.Contains("Text (0.0, 0.0, 50.0) \"0 / 10\"", output);
         Assert.Contains("t_number", output);
         Assert.Contains("ResultPanel", GameSession.Last(output, "screen"));
+        Assert.Contains("t_Coin \"0\"", GameSession.Last(output, "screen"));
         Assert.DoesNotContain("ResurgencePanel", GameSession.Last(output, "screen"));
     }
 

@@ -29,6 +29,7 @@ public class ShopTests
         Assert.Equal(0, (int)game.Data.pLockList[1]);
         Assert.Contains("  Player1 (", GameSession.Last(output, "world"));
         Assert.DoesNotContain("ShopPanel", GameSession.Last(output, "screen"));
+        Assert.Contains("Skin1\n              using\n            Skin2", game.Run("click MainPanel/btnShop", "screen"));
 
         output = game.Start(MenuTests.Loaded, "click MainPanel/btnShop", "screen");
         Assert.Equal(1, (int)game.Data.pUse);
@@ -42,18 +43,18 @@ public class ShopTests
         GameSession game = new GameSession();
         game.Start(MenuTests.Loaded, MenuTests.CloseSign);
         game.Get("UIManage", "Instance").GetPanel("ShopPanel2").Show();
-        string output = game.Run("click ShopPanel2/sPanel/Lock/Lock1", "click ShopPanel2/btnAD", "click ShopPanel2/btnAD", "click ShopPanel2/btnAD",
-            "click ShopPanel2/btnAD", "screen", "click ShopPanel2/sPanel/Lock/Lock1", "click ShopPanel2/sPanel/Lock/Lock7", "screen");
+        string output = game.Run("click ShopPanel2/sPanel/Lock/Lock1/btnAd", "click ShopPanel2/btnAD", "click ShopPanel2/btnAD", "click ShopPanel2/btnAD",
+            "click ShopPanel2/btnAD", "screen", "click ShopPanel2/sPanel/Lock/Lock1/btnAd", "click ShopPanel2/sPanel/Lock/Lock7/btnAd", "screen");
         Assert.Contains("不够钱", output);
         Assert.Contains("coinText \"1000\"", output);
-        Assert.Contains("Lock1\n        text \"1000\"\n        image [Coin]", output);
+        Assert.Contains("Lock1\n        text \"1000\"\n        image [Coin]\n        btnAd", output);
         string last = GameSession.Last(output, "screen");
         Assert.Contains("coinText \"0\"", last);
-        Assert.DoesNotContain("Lock1", last);
-        Assert.Contains("Lock7\n        text \"1/2\"\n        image [AD]", last);
+        Assert.Contains("Lock1\n        text \"1000\"\n        image [Coin]\n      Lock2", last);
+        Assert.Contains("Lock7\n        text \"1/2\"\n        image [AD]\n        btnAd", last);
         Assert.Equal(1, (int)game.Data.pLockList[0]);
 
-        output = game.Run("click ShopPanel2/sPanel/Lock/Lock7", "click ShopPanel2/btnBack", "screen");
+        output = game.Run("click ShopPanel2/sPanel/Lock/Lock7/btnAd", "click ShopPanel2/btnBack", "screen");
         Assert.Equal(1, (int)game.Data.pLockList[6]);
         Assert.DoesNotContain("ShopPanel2", GameSession.Last(output, "screen"));
     }

@@ -197,6 +197,7 @@ namespace UnityEngine
 
         public static float Abs(float f) { return Math.Abs(f); }
         public static int Abs(int i) { return Math.Abs(i); }
+        public static int Min(int a, int b) { return Math.Min(a, b); }
 
         public static float Clamp(float value, float min, float max)
         {

@@ -45,7 +45,7 @@ namespace UnityEngine
 
         static readonly HashSet<KeyCode> s_PendingKeys = new HashSet<KeyCode>();
         static readonly HashSet<KeyCode> s_Keys = new HashSet<KeyCode>();
-        static bool s_PendingDown, s_PendingUp, s_Down, s_Up;
+        static bool s_Held;
         static bool s_Touching, s_TouchBegan, s_TouchMoved, s_TouchEnded;
         static Touch s_Touch;
         static Touch[] s_Touches = new Touch[0];
@@ -55,14 +55,9 @@ namespace UnityEngine
             return s_Keys.Contains(key);
         }
 
-        public static bool GetMouseButtonDown(int button)
+        public static bool GetMouseButton(int button)
         {
-            return button == 0 && s_Down;
-        }
-
-        public static bool GetMouseButtonUp(int button)
-        {
-            return button == 0 && s_Up;
+            return button == 0 && s_Held;
         }
 
         public static int touchCount
@@ -88,14 +83,7 @@ namespace UnityEngine
         internal static void Mouse(bool? down, float x, float y)
         {
             mousePosition = new Vector3(x, y, 0);
-            if (down == true)
-            {
-                s_PendingDown = true;
-            }
-            else if (down == false)
-            {
-                s_PendingUp = true;
-            }
+            s_Held = down ?? s_Held;
         }
 
         internal static void TouchAt(float x, float y)
@@ -115,9 +103,6 @@ namespace UnityEngine
         {
             s_Keys.UnionWith(s_PendingKeys);
             s_PendingKeys.Clear();
-            s_Down = s_PendingDown;
-            s_Up = s_PendingUp;
-            s_PendingDown = s_PendingUp = false;
             if (s_Touching)
             {
                 s_Touch.phase = s_TouchEnded ? TouchPhase.Ended : s_TouchBegan ? TouchPhase.Began : s_TouchMoved ? TouchPhase.Moved : TouchPhase.Stationary;
@@ -129,7 +114,6 @@ namespace UnityEngine
         internal static void EndFrame()
         {
             s_Keys.Clear();
-            s_Down = s_Up = false;
             if (s_TouchEnded)
             {
                 s_Touching = s_TouchEnded = false;
