@@ -70,19 +70,19 @@ public class CameraManger : MonoBehaviour {
         //初级
         if (index == 1)
         {
-            StartCoroutine(changLowYPos());
+            StartCoroutine(ChangeLowYPos());
         }
         //高级
         else
         {
-            StartCoroutine(changHihgYPos());
+            StartCoroutine(ChangeHighYPos());
         }
     }
     
     /// <summary>
     /// Waits 2 seconds, then lowers yPos by 3 units per second until it is 8 or less.
     /// </summary>
-    IEnumerator changLowYPos()
+    IEnumerator ChangeLowYPos()
     {
         yield return new WaitForSeconds(2);
         while (yPos > 8)
@@ -92,7 +92,7 @@ public class CameraManger : MonoBehaviour {
         }
     }
 
-    IEnumerator changHihgYPos()
+    IEnumerator ChangeHighYPos()
     {
         yield return new WaitForSeconds(2);
         while (yPos < 13)

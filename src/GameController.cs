@@ -1,14 +1,14 @@
 using UnityEngine;
 
 /// <summary>
-/// Lazy singleton shared by the scene scripts; Player and PlayerScrpit stay null until something
+/// Lazy singleton shared by the scene scripts; Player and PlayerScript stay null until something
 /// assigns them.
 /// </summary>
 public class GameController
 {
     private static GameController instance;
     private GameObject _Player;
-    private Player _PlayerScrpit;
+    private Player _PlayerScript;
 
     public static GameController GetInstance()
     {
@@ -33,16 +33,16 @@ public class GameController
         }
     }
 
-    public Player PlayerScrpit
+    public Player PlayerScript
     {
         get
         {
-            return _PlayerScrpit;
+            return _PlayerScript;
         }
 
         set
         {
-            _PlayerScrpit = value;
+            _PlayerScript = value;
         }
     }
 }

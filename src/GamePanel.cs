@@ -48,7 +48,7 @@ public class GamePanel : UIBase
         clickAgain.OnBindEventClick(ClickButton);
         btnPause.OnBindEventClick(ClickButton);
         btnFinish.OnBindEventClick(ClickButton);
-        mPlayer = GameController.GetInstance().PlayerScrpit;
+        mPlayer = GameController.GetInstance().PlayerScript;
         base.Init();
     }
 
@@ -78,7 +78,7 @@ public class GamePanel : UIBase
         {
             // Boosts can be used only while the player is moving. A boost that is already active
             // returns early without using up a charge.
-            if (PlayerData.Instance.MagnetCount > 0 && GameController.GetInstance().PlayerScrpit.currentSpeed != 0)
+            if (PlayerData.Instance.MagnetCount > 0 && GameController.GetInstance().PlayerScript.currentSpeed != 0)
             {
                 if (mPlayer.bMagnet)
                     return;
@@ -91,16 +91,16 @@ public class GamePanel : UIBase
         }
         else if (go == btnGaint.gameObject)
         {
-            if (PlayerData.Instance.GiantCount > 0 && GameController.GetInstance().PlayerScrpit.currentSpeed != 0)
+            if (PlayerData.Instance.GiantCount > 0 && GameController.GetInstance().PlayerScript.currentSpeed != 0)
             {
-                // This compares against the exact scale passed to PlayerGaint below, so both
+                // This compares against the exact scale passed to PlayerGiant below, so both
                 // values must change together.
                 if (mPlayer.transform.localScale.x == 1.5)
                     return;
                 PlayerData.Instance.GiantCount--;
                 PlayerData.Instance.Save();
                 giantCountText.text = "x" + PlayerData.Instance.GiantCount;
-                mPlayer.PlayerGaint(1.5f);
+                mPlayer.PlayerGiant(1.5f);
             }
         }
         else if (go == clickAgain.gameObject)
@@ -236,14 +236,14 @@ public class GamePanel : UIBase
             sLevelNum++;
         }
         float speed = LevelManger.Instance.nowLevel.arrayLevel[sLevelNum].playerMoveSpeed;
-        GameController.GetInstance().PlayerScrpit.ChangeSpeed(PlayerState.Idle, speed);
+        GameController.GetInstance().PlayerScript.ChangeSpeed(PlayerState.Idle, speed);
 
 
     }
 
     public void AddCoin(int index = 1)
     {
-        GameController.GetInstance().PlayerScrpit.ChangeSpeed(0, 0);
+        GameController.GetInstance().PlayerScript.ChangeSpeed(0, 0);
         // index multiplies the coins collected this run. For example, 30 coins with index 2 adds
         // 60.
         PlayerData.Instance.pMoney += coinCount * index;

@@ -45,7 +45,7 @@ public class LevelLogic : MonoBehaviour
     /// <summary>
     /// 方算法
     /// </summary>
-    private void Craete()
+    private void Create()
     {
         for (int i = 0; i < point.Length; i++)
         {
@@ -116,7 +116,7 @@ public class LevelLogic : MonoBehaviour
         switch (mPropType)
         {
             case PropType.Shape://方流
-                Craete();
+                Create();
                 break;
             case PropType.Air://空中道具
                                 //计算取值

@@ -132,7 +132,7 @@ public class LevelManger : MonoBehaviour {
     }
     
     //创建LevelParent
-    public void SetParetn(Transform tran)
+    public void SetParent(Transform tran)
     {
         tran.SetParent(transform);
         lListLevel.Add(tran.gameObject);

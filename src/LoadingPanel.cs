@@ -94,7 +94,7 @@ public class LoadingPanel : UIBase
         // The prefab is chosen by the selected skin number, e.g. pUse 2 loads Player2.
         GameObject player1= ObjectPool.GetInstance().PrestrainPool("Prefabs/player/Player" + strPlayer, "Player" + strPlayer);
         GameController.GetInstance().Player = player1;
-        GameController.GetInstance().PlayerScrpit = player1.GetComponent<Player>();
+        GameController.GetInstance().PlayerScript = player1.GetComponent<Player>();
         SEHAudioManager.Instance.AdvanceResLoad();
 
     }

@@ -100,7 +100,7 @@ public class MainPanel : UIBase {
             string levelName = "Level" + PlayerData.Instance.pLevel;
 
             GameObject objLevel = ObjectPool.GetInstance().GetObj("Prefabs/Level/" + levelName, levelName, Vector3.zero);
-            LevelManger.Instance.SetParetn(objLevel.transform);
+            LevelManger.Instance.SetParent(objLevel.transform);
 
             GameController.GetInstance().Player.transform.position = Vector3.zero;
             GameController.GetInstance().Player.SetActive(true);
@@ -112,12 +112,12 @@ public class MainPanel : UIBase {
             string levelName = "Level" + PlayerData.Instance.pLevel;
 
             GameObject objLevel = ObjectPool.GetInstance().GetObj("Prefabs/Level/" + levelName, levelName, Vector3.zero);
-            LevelManger.Instance.SetParetn(objLevel.transform);
+            LevelManger.Instance.SetParent(objLevel.transform);
 
             GameController.GetInstance().Player.transform.position = Vector3.zero;
         }
         CameraManger.Instance.ChangeBgSprite(PageView.instance.DragLevel);
-        GameController.GetInstance().PlayerScrpit.Init();
+        GameController.GetInstance().PlayerScript.Init();
         //关卡状态初始化
         LevelManger.Instance.InitLevel(PageView.instance.DragLevel);
 

@@ -59,12 +59,12 @@ public class PassLogic : MonoBehaviour
         {
             // The player reaching the ring clears power-ups, shrinks back, stops and pushes props
             // into the gate; the result waits 3 seconds.
-            Player mPlayer = GameController.GetInstance().PlayerScrpit;
+            Player mPlayer = GameController.GetInstance().PlayerScript;
 
             mPlayer.MagnetShow(false);
             mPlayer.tiebanShow(false);
 
-            mPlayer.PlayerGaint(1);
+            mPlayer.PlayerGiant(1);
 
             mPlayer.ChangeSpeed(0, 0);
 

@@ -188,7 +188,7 @@ public class Player : MonoBehaviour
         tieban.SetActive(show);
     }
 
-    public void PlayerGaint(float scale)
+    public void PlayerGiant(float scale)
     {
         // Tweens the whole player to this scale over 1 second; 1 restores normal size.
         transform.DOScale(scale, 1);
@@ -214,7 +214,7 @@ public class Player : MonoBehaviour
             {
 
                 ObjectPool.GetInstance().RecycleObj(other.gameObject);
-                PlayerGaint(1.5f); //玩家变大
+                PlayerGiant(1.5f); //玩家变大
 
             }
         }

@@ -178,7 +178,7 @@ public class PlayerData : LocalDataBase<PlayerData>
     private static DateTime GetTomorrowZeroTime(DateTime datetime)
     {
         TimeSpan ts = new TimeSpan(1, 0, 0, 0);
-        DateTime tody = datetime.Add(ts);
-        return new DateTime(tody.Year, tody.Month, tody.Day);
+        DateTime tomorrow = datetime.Add(ts);
+        return new DateTime(tomorrow.Year, tomorrow.Month, tomorrow.Day);
     }
 }

@@ -74,7 +74,7 @@ public class PropCollision : MonoBehaviour
                     string NextLevel = "Level" + PlayerData.Instance.pLevel;
                     GameObject levelGo = ObjectPool.GetInstance().GetObj("Prefabs/Level/" + NextLevel, NextLevel,
                         LevelManger.Instance.suidaoPos);
-                    LevelManger.Instance.SetParetn(levelGo.transform);
+                    LevelManger.Instance.SetParent(levelGo.transform);
                     LevelManger.Instance.ChangeNextLevel();
                     // The lock array is zero-based, so level N is stored at index N-1. Entering
                     // Level4 sets pLevelLock[3].

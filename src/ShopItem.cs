@@ -10,7 +10,7 @@ public class ShopItem : UIBase
     UIButton btn_use;
     UIButton btn_Ad;
     public GameObject usingIma;
-    Image useIamge;
+    Image useImage;
     Text useAdText;
     ShopPanel mShopPanel;
     public int Id;
@@ -48,24 +48,24 @@ public class ShopItem : UIBase
         if (PlayerData.Instance.pLockList[Id]==0)
         {
             btn_Ad.OnBindEventClick(OnClick);
-            useIamge = btn_Ad.transform.Find("image").GetComponent<Image>();
+            useImage = btn_Ad.transform.Find("image").GetComponent<Image>();
             useAdText = btn_Ad.transform.Find("text").GetComponent<Text>();
             if (ShopData.GetWay[Id] == "Coin")
             {
                 useAdText.text = ShopData.GetMoney[Id].ToString();
-                useIamge.sprite = Resources.Load<SpriteHolder>("Image/Shop/" + ShopData.GetWay[Id]).pSprite;
+                useImage.sprite = Resources.Load<SpriteHolder>("Image/Shop/" + ShopData.GetWay[Id]).pSprite;
             }
             else if (ShopData.GetWay[Id] == "AD")
             {
                 // Ad skins show progress as watched/required, e.g. "2/5" after two of five ads.
                 useAdText.text = PlayerData.Instance.pLockADList[Id] + "/" + ShopData.GetMoney[Id].ToString();
-                useIamge.sprite = Resources.Load<SpriteHolder>("Image/Shop/" + ShopData.GetWay[Id]).pSprite;
+                useImage.sprite = Resources.Load<SpriteHolder>("Image/Shop/" + ShopData.GetWay[Id]).pSprite;
             }
             else if (ShopData.GetWay[Id] == "Sign")
             {
                 useAdText.gameObject.SetActive(false);
-                useIamge.gameObject.SetActive(false);
-                (useIamge.transform.parent.GetComponent<UIButton>()).enabled = false;
+                useImage.gameObject.SetActive(false);
+                (useImage.transform.parent.GetComponent<UIButton>()).enabled = false;
             }
         }
         else
@@ -121,9 +121,9 @@ public class ShopItem : UIBase
         GameObject player = ObjectPool.GetInstance().GetObj("Prefabs/player/Player" + id, ("Player" + id));
         player.transform.SetParent(LevelManger.Instance.transform);
         GameController.GetInstance().Player = player;
-        GameController.GetInstance().PlayerScrpit = player.GetComponent<Player>();
+        GameController.GetInstance().PlayerScript = player.GetComponent<Player>();
         CameraManger.Instance.pPlayer = player.transform;
-        mGamePanel.mPlayer = GameController.GetInstance().PlayerScrpit;
+        mGamePanel.mPlayer = GameController.GetInstance().PlayerScript;
     }
      void BuyLogic()
     {
@@ -134,7 +134,7 @@ public class ShopItem : UIBase
             if (PlayerData.Instance.pMoney >= ShopData.GetMoney[Id])
             {
                 PlayerData.Instance.pMoney -= ShopData.GetMoney[Id];
-                mShopPanel.ChangCointext();
+                mShopPanel.ChangeCoinText();
                 UnLock(Id);
                 ShowAwardPanel(Id);
             }

@@ -83,7 +83,7 @@ public class ShopPanel : UIBase
         coinText.text = PlayerData.Instance.pMoney.ToString();
     }
     //商店中点击购买时，解决再提交后直接显示而不需要重新进一次商店面板
-    public void ChangCointext()
+    public void ChangeCoinText()
     {
         coinText.text = PlayerData.Instance.pMoney.ToString();
     }

@@ -15,7 +15,7 @@ public class ShopPanel2 : UIBase
     [HideInInspector]
     public Text[] useText;
     [HideInInspector]
-    public Image[] useIamge;
+    public Image[] useImage;
     [HideInInspector]
     public UIButton[] useButton;
     [HideInInspector]
@@ -27,7 +27,7 @@ public class ShopPanel2 : UIBase
     {
         // Arrays are rebuilt on every Init, and each holds exactly shopCount slots.
         useText = new Text[shopCount];
-        useIamge = new Image[shopCount];
+        useImage = new Image[shopCount];
         useButton = new UIButton[shopCount];
         adButton = new UIButton[shopCount];
         canUseButton = new UIButton[shopCount];
@@ -43,15 +43,15 @@ public class ShopPanel2 : UIBase
                 // Text and image are only looked up for locked entries; useText[i] stays null for
                 // unlocked ones.
                 useText[i] = pLock.GetChild(i).Find("text").GetComponent<Text>();
-                useIamge[i] = pLock.GetChild(i).Find("image").GetComponent<Image>();
+                useImage[i] = pLock.GetChild(i).Find("image").GetComponent<Image>();
                 if (ShopData.GetWay[i] == "Coin")
                 {
-                    useIamge[i].sprite = Resources.Load<SpriteHolder>("Image/Shop/Coin").pSprite;
+                    useImage[i].sprite = Resources.Load<SpriteHolder>("Image/Shop/Coin").pSprite;
                     useText[i].text = ShopData.GetMoney[i].ToString();
                 }
                 else if (ShopData.GetWay[i] == "AD")
                 {
-                    useIamge[i].sprite = Resources.Load<SpriteHolder>("Image/Shop/Ad").pSprite;
+                    useImage[i].sprite = Resources.Load<SpriteHolder>("Image/Shop/Ad").pSprite;
                     useText[i].text = PlayerData.Instance.pLockADList[i] + "/" + ShopData.GetMoney[i].ToString();
                 }
             }

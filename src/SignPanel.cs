@@ -153,14 +153,14 @@ public class SignPanel : UIBase
     /// </summary>
     public void AddAward()
     {
-        GetMoeny();
+        GetMoney();
         PlayerData.Instance.Save();
     }
     /// <summary>
     /// The same method handles both claims: the first pays SignNum, the second (pSign already set)
     /// pays the double reward from SignDoubleType/SignDoubleNum.
     /// </summary>
-    public void GetMoeny()
+    public void GetMoney()
     {
         AwardPanel mAwardPanel = (AwardPanel)UIManage.Instance.GetPanel("AwardPanel");
 

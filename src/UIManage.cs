@@ -53,7 +53,7 @@ public class UIManage
     /// </summary>
     public IEnumerator ILoadResPanel(List<string> _lstUIName)
     {
-        int iFinsihCount = 0;
+        int iFinishCount = 0;
         float fFillAmount = 50.0f / _lstUIName.Count;
         List<ResourceRequest> lstResourceRequest = new List<ResourceRequest>();
         for (int i = 0; i < _lstUIName.Count; ++i)
@@ -63,15 +63,15 @@ public class UIManage
 
         while (true)
         {
-            iFinsihCount = 0;
+            iFinishCount = 0;
             for (int i = 0; i < lstResourceRequest.Count; ++i)
             {
                 if (lstResourceRequest[i].isDone)
                 {
-                    ++iFinsihCount;
+                    ++iFinishCount;
                 }
             }
-            if (iFinsihCount >= lstResourceRequest.Count)
+            if (iFinishCount >= lstResourceRequest.Count)
             {
                 for (int i = 0; i < lstResourceRequest.Count; ++i)
                 {
