@@ -20,8 +20,8 @@ public class CameraManger : MonoBehaviour {
     public float yPos;
     public float zPos;
 
-    private Vector3 pos;
-    private Vector3 Pos;
+    private Vector3 offset;
+    private Vector3 move;
 
     void Awake()
     {
@@ -54,15 +54,15 @@ public class CameraManger : MonoBehaviour {
         {
             pPlayer = GameController.GetInstance().Player.transform;
         }
-        pos.x = xPos;
-        pos.y = yPos;
-        pos.z = zPos;
+        offset.x = xPos;
+        offset.y = yPos;
+        offset.z = zPos;
     
-        // Pos is the gap from the camera to the player plus offset, so adding it puts the camera
-        // exactly on that spot each frame; zeroing x keeps the camera's own x.
-        Pos = pPlayer.transform.position - gameObject.transform.position + pos;
-        Pos.x = 0;
-        transform.position += Pos;
+        // The move is the gap from the camera to the player plus offset, so adding it puts the
+        // camera exactly on that spot each frame; zeroing x keeps the camera's own x.
+        move = pPlayer.transform.position - gameObject.transform.position + offset;
+        move.x = 0;
+        transform.position += move;
     }
 
     public void ChangeYPos(int index)

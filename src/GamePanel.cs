@@ -211,13 +211,13 @@ public class GamePanel : UIBase
         }
         // This maps the level number to a position 1..5 in the chapter, turning 0 into 5. For
         // example, n=5 gives 5 and n=7 gives 2. nText shows the following number.
-        int a = n % 5;
-        if (a == 0)
+        int levelInChapter = n % 5;
+        if (levelInChapter == 0)
         {
-            a = 5;
+            levelInChapter = 5;
         }
-        lText.text = a.ToString();
-        nText.text = (a + 1).ToString();
+        lText.text = levelInChapter.ToString();
+        nText.text = (levelInChapter + 1).ToString();
     }
 
     public void refreshText()

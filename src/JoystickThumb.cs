@@ -87,11 +87,11 @@ public class JoystickThumb : MonoBehaviour {
                         }
 
                         Vector3 screenPos = m_uiCamera.WorldToScreenPoint(transform.position);
-                        Vector3 deta = touch.position;
+                        Vector3 touchPos = touch.position;
                         // Keeps the thumb's own depth so the screen-to-world conversion stays in
                         // its plane.
-                        deta.z = screenPos.z;
-                        Vector3 outpos = m_uiCamera.ScreenToWorldPoint(deta);
+                        touchPos.z = screenPos.z;
+                        Vector3 outpos = m_uiCamera.ScreenToWorldPoint(touchPos);
                         transform.position = outpos;	// Update thumb position
                         // Clamps the thumb to m_fRadius around the local origin, e.g. (300,0) with
                         // radius 100 becomes (100,0).

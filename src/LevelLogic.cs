@@ -66,16 +66,16 @@ public class LevelLogic : MonoBehaviour
     {
         // RoadType 2 gives Lu02; a missing prefab falls back to Lu01, and types from 10 up give
         // names like Lu010.
-        string ss = "Lu0" + RoadType;
-        if (Resources.Load("Prefabs/Road/"+ss)==null)
+        string roadName = "Lu0" + RoadType;
+        if (Resources.Load("Prefabs/Road/"+roadName)==null)
         {
-            ss = "Lu01";
+            roadName = "Lu01";
         
         }
         Vector3 pos = Vector3.zero + transform.position;
         for (int i = 0; i < RoadLength; i++)
         {  
-            GameObject go = ObjectPool.GetInstance().GetObj("Prefabs/Road/" + ss, ss, pos);
+            GameObject go = ObjectPool.GetInstance().GetObj("Prefabs/Road/" + roadName, roadName, pos);
             pos.z += 20;
         }
 
@@ -91,7 +91,7 @@ public class LevelLogic : MonoBehaviour
         // PassLogic uses the ID to pick the award (ID 1 reads entry 0) and the road name to spawn
         // its success road.
         finishObj.GetComponent<PassLogic>().now_sLevel = smallLevelID;
-        finishObj.GetComponent<PassLogic>().roadName = ss;
+        finishObj.GetComponent<PassLogic>().roadName = roadName;
 
         if (transform.Find("suidao")!=null)
         {

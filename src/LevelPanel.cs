@@ -97,8 +97,8 @@ public class LevelPanel : MonoBehaviour {
             base.OnPointerClick(eventData);
             if (bLock)
             {
-                TipPanel temp = (TipPanel)UIManage.Instance.GetPanel("TipPanel");
-                temp.RemindText("关卡未解锁");
+                TipPanel tipPanel = (TipPanel)UIManage.Instance.GetPanel("TipPanel");
+                tipPanel.RemindText("关卡未解锁");
             }else{                
                 textLevel.text = "当前关卡" + (PageView.instance.DragLevel + 1).ToString() + "-" + levelId.ToString();
                 MainPanel mMainPanel = (MainPanel)UIManage.Instance.GetPanel("MainPanel");

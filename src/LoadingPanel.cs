@@ -92,9 +92,9 @@ public class LoadingPanel : UIBase
         AddFillAmount(50f);
         string strPlayer = PlayerData.Instance.pUse.ToString();
         // The prefab is chosen by the selected skin number, e.g. pUse 2 loads Player2.
-        GameObject player1= ObjectPool.GetInstance().PrestrainPool("Prefabs/player/Player" + strPlayer, "Player" + strPlayer);
-        GameController.GetInstance().Player = player1;
-        GameController.GetInstance().PlayerScript = player1.GetComponent<Player>();
+        GameObject player = ObjectPool.GetInstance().PrestrainPool("Prefabs/player/Player" + strPlayer, "Player" + strPlayer);
+        GameController.GetInstance().Player = player;
+        GameController.GetInstance().PlayerScript = player.GetComponent<Player>();
         SEHAudioManager.Instance.AdvanceResLoad();
 
     }

@@ -133,8 +133,8 @@ public class PageView : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDrag
     {
         foreach (var item in listTranChapterItem)
         {
-            int temp = Mathf.Abs(item.ChapterId - curChapterId);
-            item.transform.localScale = Vector3.one * scaleFactor * chapterScaleNum[Mathf.Min(temp, chapterScaleNum.Length - 1)];
+            int distance = Mathf.Abs(item.ChapterId - curChapterId);
+            item.transform.localScale = Vector3.one * scaleFactor * chapterScaleNum[Mathf.Min(distance, chapterScaleNum.Length - 1)];
         }
     }
 

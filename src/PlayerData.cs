@@ -109,12 +109,12 @@ public class PlayerData : LocalDataBase<PlayerData>
     }
 
     /// <summary>
-    /// Seconds since the Unix epoch by default, milliseconds when bflag is false.
+    /// Seconds since the Unix epoch by default, milliseconds when bSeconds is false.
     /// </summary>
-    public static long GetTimeStamp(bool bflag = true)
+    public static long GetTimeStamp(bool bSeconds = true)
     {
         TimeSpan ts = DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0);
-        if (bflag)
+        if (bSeconds)
         {
 
             return Convert.ToInt64(ts.TotalSeconds);

@@ -71,8 +71,8 @@ public class PropCollision : MonoBehaviour
                     // pLevel must be incremented before the prefab name is built. For example,
                     // leaving Level3 loads Level4.
                     PlayerData.Instance.pLevel++;
-                    string NextLevel = "Level" + PlayerData.Instance.pLevel;
-                    GameObject levelGo = ObjectPool.GetInstance().GetObj("Prefabs/Level/" + NextLevel, NextLevel,
+                    string levelName = "Level" + PlayerData.Instance.pLevel;
+                    GameObject levelGo = ObjectPool.GetInstance().GetObj("Prefabs/Level/" + levelName, levelName,
                         LevelManger.Instance.suidaoPos);
                     LevelManger.Instance.SetParent(levelGo.transform);
                     LevelManger.Instance.ChangeNextLevel();

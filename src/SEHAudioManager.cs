@@ -164,7 +164,7 @@ public class SEHAudioManager : MonoBehaviour
     /// <summary>
     /// 播放声音并设置音调
     /// </summary>
-    public SEHAudioUnit PlayerAudioSoundPitch(string audioId,float _value)
+    public SEHAudioUnit PlayAudioSoundPitch(string audioId,float _value)
     {
         SEHAudioUnit unit = null;
         unit = PlayAudio(audioId, false, true, AudioType.Sound);
@@ -248,11 +248,11 @@ public class SEHAudioManager : MonoBehaviour
 	/// <summary>
     /// 设置声音的音调
     /// </summary>
-    public void SetAudioPitch(string audio,float pitchTime)
+    public void SetAudioPitch(string audio,float pitch)
     {
         if (this.AudioDic.ContainsKey(audio))
         {
-			this.AudioDic[audio].pAudioSource.pitch = pitchTime;
+			this.AudioDic[audio].pAudioSource.pitch = pitch;
         }
     }
 
@@ -319,11 +319,11 @@ public class SEHAudioManager : MonoBehaviour
     /// <summary>
     /// Affects only sources that already exist; a sound first played afterwards starts unmuted.
     /// </summary>
-    public void MuteAllAudio(bool _b)
+    public void MuteAllAudio(bool _mute)
     {
         foreach (string key in AudioDic.Keys)
         {
-            AudioDic[key].pAudioSource.mute = _b;
+            AudioDic[key].pAudioSource.mute = _mute;
         }
     }
 

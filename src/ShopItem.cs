@@ -81,7 +81,7 @@ public class ShopItem : UIBase
             usingIma.SetActive(true);
             btn_use.gameObject.SetActive(false);
             mShopPanel.useIma = usingIma;
-            mShopPanel.useButtonIma = btn_use;
+            mShopPanel.useButton = btn_use;
         }
         base.Init();
     }
@@ -93,7 +93,7 @@ public class ShopItem : UIBase
             // two skins would show as in use.
             mShopPanel.HideUseIma();
             mShopPanel.useIma = usingIma;
-            mShopPanel.useButtonIma = btn_use;
+            mShopPanel.useButton = btn_use;
 
             PlayerData.Instance.pUse = Id + 1;
             usingIma.SetActive(true);
@@ -141,8 +141,8 @@ public class ShopItem : UIBase
             else
             {
                 Debug.Log((TipPanel)UIManage.Instance.GetPanel("TipPanel"));
-                TipPanel test = (TipPanel)UIManage.Instance.GetPanel("TipPanel");
-                test.RemindText("金钱不足");
+                TipPanel tipPanel = (TipPanel)UIManage.Instance.GetPanel("TipPanel");
+                tipPanel.RemindText("金钱不足");
             }
             // Saves on both branches, including a failed purchase.
             PlayerData.Instance.Save();
@@ -153,7 +153,7 @@ public class ShopItem : UIBase
             // counter is credited at once.
             if (SingletonNoMono<SystemCaller>.Instance.IsAdvCallBack() == 1)
             {
-                mShopPanel.GetADDelegate(ADCallBack);
+                mShopPanel.SetADDelegate(ADCallBack);
                 SingletonNoMono<SystemCaller>.Instance.ShowADPanel("101");
             }
             else

@@ -9,7 +9,7 @@ public class ShopPanel : UIBase
     public UIButton btnAD;
     public Text coinText;//玩家的总金币数
     [HideInInspector]public GameObject useIma;
-    [HideInInspector]public UIButton useButtonIma;
+    [HideInInspector]public UIButton useButton;
     public int shopCount; //检查有多少物品，调用每个物品的初始化
     private List<ShopItem> lShopItem;
     public ADDelegate ad;
@@ -45,7 +45,7 @@ public class ShopPanel : UIBase
         if (useIma != null)
         {
             useIma.SetActive(false);
-            useButtonIma.gameObject.SetActive(true);
+            useButton.gameObject.SetActive(true);
         }
     }
     //按键点击
@@ -68,13 +68,13 @@ public class ShopPanel : UIBase
             
         }
     }
-    public  void GetADDelegate(ADDelegate add)
+    public  void SetADDelegate(ADDelegate add)
     {
         ad = add;
     }
     public void ADCallBack()
     {
-        // Throws if GetADDelegate was never called, since ad stays null.
+        // Throws if SetADDelegate was never called, since ad stays null.
         ad();
     }
     public void ADCallBack2()

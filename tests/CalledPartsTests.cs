@@ -15,7 +15,7 @@ public class CalledPartsTests
         dynamic audio = game.Get("SEHAudioManager", "Instance");
         dynamic sound = Enum.ToObject(game.Type("AudioType"), 0);
         audio.PlayAudio("ui_next", false, true, sound);
-        dynamic pitched = audio.PlayerAudioSoundPitch("ui_died", 2f);
+        dynamic pitched = audio.PlayAudioSoundPitch("ui_died", 2f);
         Assert.Equal(2f, (float)pitched.pAudioSource.pitch);
         Assert.True(audio.IsAudioPlaying("ui_next"));
         Assert.Equal(1f, (float)audio.GetAudioTime("ui_next"));
