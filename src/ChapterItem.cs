@@ -62,16 +62,12 @@ public class ChapterItem : MonoBehaviour
 
     void SetLockOfChapter(bool isLock)
     {
-        string btnBGName;
-
         if (isLock)
         {
-            btnBGName = "UnLock";
             goLock.SetActive(true);
         }
         else
         {
-            btnBGName = "StartGame";
             goLock.SetActive(false);
         }
 

@@ -97,8 +97,7 @@ public class JoystickThumb : MonoBehaviour {
                         // radius 100 becomes (100,0).
                         if (Vector3.Distance(m_center, transform.localPosition) > m_fRadius)
                         {
-                            Vector3 tt = Vector3.ClampMagnitude(transform.localPosition, m_fRadius);
-                            transform.localPosition = tt;	// restrict thumb position in the area 
+                            transform.localPosition = Vector3.ClampMagnitude(transform.localPosition, m_fRadius);	// restrict thumb position in the area 
                         }
                         Vector3 v = transform.localPosition - m_center;
                         // Screen-up (local y) becomes world forward (z).

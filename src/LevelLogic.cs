@@ -72,10 +72,10 @@ public class LevelLogic : MonoBehaviour
             roadName = "Lu01";
         
         }
-        Vector3 pos = Vector3.zero + transform.position;
+        Vector3 pos = transform.position;
         for (int i = 0; i < RoadLength; i++)
         {  
-            GameObject go = ObjectPool.GetInstance().GetObj("Prefabs/Road/" + roadName, roadName, pos);
+            ObjectPool.GetInstance().GetObj("Prefabs/Road/" + roadName, roadName, pos);
             pos.z += 20;
         }
 
@@ -106,7 +106,7 @@ public class LevelLogic : MonoBehaviour
 
         for (int i = 0; i < pickPoint.Length; i++)
         {
-            GameObject ss1 = ObjectPool.GetInstance().GetObj("Prefabs/Prop/" + pickPoint[i].name, pickPoint[i].name, pickPoint[i].position);
+            ObjectPool.GetInstance().GetObj("Prefabs/Prop/" + pickPoint[i].name, pickPoint[i].name, pickPoint[i].position);
         }
     }
 

@@ -91,10 +91,8 @@ public class LevelManger : MonoBehaviour {
             mMainPanel = (MainPanel)UIManage.Instance.GetPanel("MainPanel");
         }
 
-        int index2 = mMainPanel.levelItemArray[PageView.instance.DragLevel].chooseLevel + 1;
-
-        // The net call is ChangeBg(chooseLevel), which shows backdrop child chooseLevel minus 1.
-        ChangeBg(index2 - 1);
+        // ChangeBg is 1-based, so this shows backdrop child chooseLevel - 1.
+        ChangeBg(mMainPanel.levelItemArray[PageView.instance.DragLevel].chooseLevel);
 
         LPWAsset.LowPolyWaterScript Water = bgModel.transform.Find("Water").GetComponent<LPWAsset.LowPolyWaterScript>();
         // Water colour and fog per theme; an index above 4 keeps the previous ones. ChangeBigBg

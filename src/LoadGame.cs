@@ -29,7 +29,7 @@ public class LoadGame : MonoBehaviour
             // 初始化数据
             PlayerData.Instance.Load();
             // 创建游戏刷新器对象
-            GameObject gameObj = new GameObject("RefreshUpdateData");
+            new GameObject("RefreshUpdateData");
             // 切场景EventSystem丢失
             GameObject go = GameObject.Find("EventSystem");
             Object.DontDestroyOnLoad(go);

@@ -73,9 +73,9 @@ public class LoadingPanel : UIBase
             if (m_fCurFillAmount >= 50)
             {
                 ObjectPool.GetInstance().PrestrainObj();
-                GameObject go = GameObject.Instantiate(Resources.Load<GameObject>("UI/CameraManger"));
-                GameObject go2 = GameObject.Instantiate(Resources.Load<GameObject>("Prefabs/Level/LevelManager"));
-                GameObject go3 = GameObject.Instantiate(Resources.Load<GameObject>("UI/SceneManager"));
+                GameObject.Instantiate(Resources.Load<GameObject>("UI/CameraManger"));
+                GameObject.Instantiate(Resources.Load<GameObject>("Prefabs/Level/LevelManager"));
+                GameObject.Instantiate(Resources.Load<GameObject>("UI/SceneManager"));
 
                 PlayerData.Instance.InitLockList();
                 AddFillAmount(50f);

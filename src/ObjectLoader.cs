@@ -8,38 +8,32 @@ public class ObjectLoader
 {
     public static ResGameObject LoadGameObject(string objPath, bool createDefaultInstance = true)
     {
-        ResGameObject resObject = ResGameObject.Create(objPath, createDefaultInstance);
-        return resObject;
+        return ResGameObject.Create(objPath, createDefaultInstance);
     }
 
     public static ResTexture2D LoadTexture2D(string objPath)
     {
-        ResTexture2D resObject = ResTexture2D.Create(objPath);
-        return resObject;
+        return ResTexture2D.Create(objPath);
     }
 
     public static ResMaterial LoadMaterial(string objPath)
     {
-        ResMaterial resObject = ResMaterial.Create(objPath);
-        return resObject;
+        return ResMaterial.Create(objPath);
     }
 
     public static ResTextAsset LoadTextAsset(string objPath)
     {
-        ResTextAsset resObject = ResTextAsset.Create(objPath);
-        return resObject;
+        return ResTextAsset.Create(objPath);
     }
 
     public static ResSprite LoadSprite(string objPath)
     {
-        ResSprite resObject = ResSprite.Create(objPath);
-        return resObject;
+        return ResSprite.Create(objPath);
     }
 
     public static ResScriptableObject LoadScriptableObject(string objPath)
     {
-        ResScriptableObject resObject = ResScriptableObject.Create(objPath);
-        return resObject;
+        return ResScriptableObject.Create(objPath);
     }
 
     /// <summary>

@@ -84,8 +84,7 @@ public class PassLogic : MonoBehaviour
         }
         else if (other.tag == "Box")
         {
-            GamePanel mG = (GamePanel)UIManage.Instance.GetPanel("GamePanel");
-            mG.b_UseBox = true;
+            mGamepanel.b_UseBox = true;
             list_Obj.Add(other.gameObject);
         }
     }

@@ -132,10 +132,9 @@ public class PlayerData : LocalDataBase<PlayerData>
     public Boolean ZeroUpdateData()
     {
         Boolean flag = false;
-        DateTime dt1 = DateTime.Now;
 
         // Next local midnight; called at 23:30 this gives 00:00 of the following day.
-        DateTime dtDateTime = GetTomorrowZeroTime(dt1);
+        DateTime dtDateTime = GetTomorrowZeroTime(DateTime.Now);
         // Stored as ToString text and read back with DateTime.Parse, both in the current culture.
         string dateTimeStr = dtDateTime.ToString();
         // On first run the next midnight is only stored, and no reset is reported.
@@ -171,14 +170,13 @@ public class PlayerData : LocalDataBase<PlayerData>
     }
 
     /// <summary>
-    /// 获取graph第二天0点时间
+    /// 获取第二天0点时间
     /// </summary>
     /// <param name="datetime"></param>
     /// <returns></returns>
     private static DateTime GetTomorrowZeroTime(DateTime datetime)
     {
-        TimeSpan ts = new TimeSpan(1, 0, 0, 0);
-        DateTime tomorrow = datetime.Add(ts);
+        DateTime tomorrow = datetime.Add(new TimeSpan(1, 0, 0, 0));
         return new DateTime(tomorrow.Year, tomorrow.Month, tomorrow.Day);
     }
 }

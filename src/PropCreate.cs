@@ -30,7 +30,7 @@ public class PropCreate : MonoBehaviour
                 }
                 break;
             case 2:
-                GameObject air = ObjectPool.GetInstance().GetObj("Prefabs/Prop/" + "Air", "Air", this.transform.position);
+                GameObject air = ObjectPool.GetInstance().GetObj("Prefabs/Prop/Air", "Air", this.transform.position);
                 // The Air collider is enabled explicitly because a reused Air prop may still have
                 // it disabled.
                 air.GetComponent<BoxCollider>().enabled = true;

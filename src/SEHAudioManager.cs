@@ -166,8 +166,7 @@ public class SEHAudioManager : MonoBehaviour
     /// </summary>
     public SEHAudioUnit PlayAudioSoundPitch(string audioId,float _value)
     {
-        SEHAudioUnit unit = null;
-        unit = PlayAudio(audioId, false, true, AudioType.Sound);
+        SEHAudioUnit unit = PlayAudio(audioId, false, true, AudioType.Sound);
         if (unit == null)
             return null;
         unit.Pitch(_value);       

@@ -65,7 +65,7 @@ public class ShopItem : UIBase
             {
                 useAdText.gameObject.SetActive(false);
                 useImage.gameObject.SetActive(false);
-                (useImage.transform.parent.GetComponent<UIButton>()).enabled = false;
+                useImage.transform.parent.GetComponent<UIButton>().enabled = false;
             }
         }
         else
@@ -103,7 +103,7 @@ public class ShopItem : UIBase
             ChangePlayer();
             PlayerData.Instance.Save();
         }
-        else if ((go == btn_Ad.gameObject))
+        else if (go == btn_Ad.gameObject)
         {
             BuyLogic();
         }
@@ -118,7 +118,7 @@ public class ShopItem : UIBase
         // The old player goes back to the pool first; every holder of the player reference
         // (controller, camera, game panel) is then pointed at the new one.
         ObjectPool.GetInstance().RecycleObj(GameController.GetInstance().Player);
-        GameObject player = ObjectPool.GetInstance().GetObj("Prefabs/player/Player" + id, ("Player" + id));
+        GameObject player = ObjectPool.GetInstance().GetObj("Prefabs/player/Player" + id, "Player" + id);
         player.transform.SetParent(LevelManger.Instance.transform);
         GameController.GetInstance().Player = player;
         GameController.GetInstance().PlayerScript = player.GetComponent<Player>();
@@ -140,7 +140,7 @@ public class ShopItem : UIBase
             }
             else
             {
-                Debug.Log((TipPanel)UIManage.Instance.GetPanel("TipPanel"));
+                Debug.Log(UIManage.Instance.GetPanel("TipPanel"));
                 TipPanel tipPanel = (TipPanel)UIManage.Instance.GetPanel("TipPanel");
                 tipPanel.RemindText("金钱不足");
             }
@@ -188,7 +188,7 @@ public class ShopItem : UIBase
     {
         // Award sprites are 1-based, so Id 2 shows "Image/BoxPanel/Skin3".
         id++;
-        mAwardPanel.AwardPath[0] = "Image/BoxPanel/Skin" + (id).ToString();
+        mAwardPanel.AwardPath[0] = "Image/BoxPanel/Skin" + id.ToString();
         mAwardPanel.AwardCount[0] = 1;
         mAwardPanel.ShowAward();
     }

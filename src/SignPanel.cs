@@ -96,8 +96,6 @@ public class SignPanel : UIBase
 
     void SetSelect()
     {
-        int pSignDay = PlayerData.Instance.pSignDay;
-
         // pSignDay is 1-based and is used as listSignItem[pSignDay-1]; a value of 0 would index
         // -1. Day 7 or later uses the separate day-7 marker.
         if (PlayerData.Instance.pSignDay < 7)
